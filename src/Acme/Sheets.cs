@@ -1,0 +1,15 @@
+namespace Acme
+{
+    public class Sheets
+    {
+        private void Android()
+        {
+            
+        }
+
+        private void Ios()
+        {
+            
+        }
+    }
+}

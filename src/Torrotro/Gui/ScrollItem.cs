@@ -1,0 +1,48 @@
+using System;
+using Acme.Utils;
+using UnityEngine;
+
+namespace Torrotro.Gui
+{
+	/// <summary>
+	/// List entry that reports its identifier when clicked.
+	/// </summary>
+	public class ScrollItem : MonoBehaviour
+	{
+		private int identifier;
+		private Action<int> callback;
+
+		public void Constructor(int identifier)
+		{
+			this.identifier = identifier;
+
+			// A drag-scroll component lets drags starting on the item scroll the list.
+			var ui = GetComponent<UIDragScrollView>();
+
+			if (ui == null)
+			{
+				gameObject.AddComponent<UIDragScrollView>();
+			}
+		}
+
+		public void Listen(Action<int> action)
+		{
+			callback = action;
+			gameObject.ListenClick(Listener);
+		}
+
+		private void Listener()
+		{
+			callback.Invoke(identifier);
+		}
+
+		/// <summary>
+		/// Only clears the callback; the click listener stays, and a click afterwards invokes a
+		/// null callback.
+		/// </summary>
+		public void Unlisten()
+		{
+			callback = null;
+		}
+	}
+}
