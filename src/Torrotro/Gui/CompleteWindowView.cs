@@ -3,7 +3,7 @@ using Acme.Rewards;
 using DG.Tweening;
 using SmartLocalization;
 using UnityEngine;
-using Utils;
+using Torrotro.Coloring.Utils;
 using Zenject;
 
 namespace Torrotro.Gui

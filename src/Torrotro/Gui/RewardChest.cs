@@ -2,7 +2,7 @@ using System;
 using Acme.NguiDOTween;
 using DG.Tweening;
 using UnityEngine;
-using Utils;
+using Torrotro.Coloring.Utils;
 
 namespace Torrotro.Gui
 {

@@ -1,0 +1,10 @@
+namespace Utils
+{
+    public static class GCCollector
+    {
+        public static void GCCollect()
+        {
+            System.GC.Collect();
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays the game as a player does: starts it with the README's command and types commands.</summary>
+public sealed class Player : IDisposable {
+	public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	/// <summary>One run of the game with these typed lines; returns what it printed.</summary>
+	public string Play(params string[] commands) {
+		var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "start.dll")) {
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			WorkingDirectory = AppContext.BaseDirectory,
+		};
+		info.Environment["GAME_DATA"] = Data;
+		using (var process = Process.Start(info)) {
+			var errors = process.StandardError.ReadToEndAsync();
+			var output = process.StandardOutput.ReadToEndAsync();
+			foreach (var line in commands) process.StandardInput.WriteLine(line);
+			process.StandardInput.Close();
+			Assert.True(process.WaitForExit(120000), "the game did not end");
+			Log = errors.Result;
+			return output.Result;
+		}
+	}
+
+	/// <summary>What the game logged (Debug) in the last run.</summary>
+	public string Log { get; private set; }
+
+	public void Dispose() {
+		if (Directory.Exists(Data)) Directory.Delete(Data, true);
+	}
+}
