@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static class Host {
-	/// <summary>A click on an object: its components get OnClick.</summary>
+	/// <summary>A click on an object, routed as NGUI's camera routes it.</summary>
 	public static void Click(GameObject target) {
-		target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		UICamera.Click(target);
 		EngineLoop.Frame();
 	}
 
@@ -17,8 +17,10 @@ public static class Host {
 		EngineLoop.Frame();
 	}
 
-	/// <summary>What `show` prints beside an object's name.</summary>
+	/// <summary>What `show` prints beside an object's name: label texts, sprite and texture names.</summary>
 	public static IEnumerable<string> Describe(GameObject go) {
-		yield break;
+		foreach (var label in go.GetComponents<UILabel>()) yield return "\"" + label.text + "\"";
+		foreach (var sprite in go.GetComponents<UISprite>()) yield return "[" + sprite.spriteName + "]";
+		foreach (var texture in go.GetComponents<UITexture>()) if (texture.mainTexture != null) yield return "<" + texture.mainTexture.name + ">";
 	}
 }

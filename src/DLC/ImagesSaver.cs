@@ -59,6 +59,8 @@ namespace DLC
 			{
 				Content.AddSection(value2);
 			}
+			SettingsManager.SetInt(SettingsManager.packagesVersion, _packagesVersion);
+			SettingsManager.SetBoolean(SettingsManager.isPackagesPreprocessed, true);
 			yield return StartCoroutine(StartGame());
 		}
 

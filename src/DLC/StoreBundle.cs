@@ -10,7 +10,7 @@ namespace DLC {
         public string BundleID = string.Empty;
         public bool SuppressAutoload;
         public string TradingItemID = string.Empty;
-        [XmlElement("Items")]
+        [XmlArray("Items")]
         [XmlArrayItem("Item")]
         public string[] ItemsID;
         [XmlIgnoreAttribute]

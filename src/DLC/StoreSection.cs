@@ -14,7 +14,7 @@ namespace DLC {
         public bool AlwaysShowInFilter;
         public StoreSectionContentType ContentType;
 
-        [XmlElement("Content")]
+        [XmlArray("Content")]
         [XmlArrayItem("ContentItem")]
         public string[] ContentIDs;
 

@@ -57,6 +57,19 @@ namespace UnityEngine {
 
 		internal bool WaitsForEndOfFrame { get { return waitingOn is WaitForEndOfFrame; } }
 
+		/// <summary>Whether it runs again within a few frames: not done and not waiting on a timer.</summary>
+		internal bool Busy {
+			get {
+				if (done) return false;
+				switch (waitingOn) {
+					case WaitForSeconds _: return false;
+					case CustomYieldInstruction _: return false;
+					case Coroutine c: return c.done || c.Busy;
+					default: return true;
+				}
+			}
+		}
+
 		bool Waiting() {
 			switch (waitingOn) {
 				case null: return false;

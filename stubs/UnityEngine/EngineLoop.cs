@@ -161,10 +161,15 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>Whether nothing is waiting for a later frame: no scene load, destroy, Invoke or timed wait.</summary>
+		/// <summary>More work the host waits for before the game counts as idle (a library's running tweens).</summary>
+		public static readonly List<Func<bool>> BusyChecks = new List<Func<bool>>();
+
+		/// <summary>Whether work waits for the next frames: a scene load, a destroy, a coroutine that is not on a timer.</summary>
 		public static bool Busy {
 			get {
-				return pendingDestroy.Count > 0 || SceneManagement.SceneManager.Loading;
+				return pendingDestroy.Any(p => p.Value <= Time.time + FrameTime) || SceneManagement.SceneManager.Loading
+					|| Roots().SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).Any(b => b.coroutines.Any(c => c.Busy))
+					|| BusyChecks.Any(check => check());
 			}
 		}
 

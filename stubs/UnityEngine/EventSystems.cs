@@ -43,3 +43,7 @@ namespace UnityEngine {
 		public static bool Button(string text) { return false; }
 	}
 }
+
+namespace UnityEngine.Events {
+	public delegate void UnityAction();
+}

@@ -189,7 +189,7 @@ namespace UnityEngine {
 			Console.Out.WriteLine("[audio] one shot " + (shot != null ? shot.name : "nothing") + " on " + name + (mute ? " (muted)" : " volume " + (volume * volumeScale).ToString("0.##")));
 		}
 	}
-	public class AudioListener : Behaviour { public static float volume = 1f; }
+	public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
 
 	[Serializable]
 	public struct Keyframe {

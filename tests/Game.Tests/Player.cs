@@ -28,6 +28,14 @@ public sealed class Player : IDisposable {
 		}
 	}
 
+	/// <summary>The game's PlayerPrefs as saved in its data folder.</summary>
+	public System.Collections.Generic.Dictionary<string, string> Prefs() {
+		var prefs = new System.Collections.Generic.Dictionary<string, string>();
+		foreach (var p in System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(Data, "PlayerPrefs.json"))).RootElement.EnumerateObject())
+			prefs[p.Name] = p.Value[1].ToString();
+		return prefs;
+	}
+
 	/// <summary>What the game logged (Debug) in the last run.</summary>
 	public string Log { get; private set; }
 

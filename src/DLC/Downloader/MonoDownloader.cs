@@ -104,6 +104,11 @@ namespace DLC.Downloader
 			return getTask(from);
 		}
 
+		public DownloaderTask StartDownload(string from, string to)
+		{
+			return StartDownload(from, to, null);
+		}
+
 		public void StartDownload(DownloaderTask task)
 		{
 			if (!HasTask(task.From))

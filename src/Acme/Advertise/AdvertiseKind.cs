@@ -1,0 +1,12 @@
+namespace Acme.Advertise
+{
+    public enum AdvertiseKind
+    {
+        Fullscreen,
+        Video,
+        Periodic,
+        Pause,
+        Counter,
+        Quit
+    }
+}

@@ -1,0 +1,7 @@
+namespace Advertise
+{
+    public enum BannerType
+    {
+        Side
+    }
+}

@@ -1,0 +1,6 @@
+namespace DLC {
+    public class ContentLoaderEvent {
+        public string Alias;
+        public PictureSetStatus Status;
+    }
+}

@@ -1,0 +1,10 @@
+namespace DLC {
+    public enum PictureSetStatus {
+        NotDownloaded,
+        Downloading,
+        NotUnpacked,
+        Unpacking,
+        Available,
+        Obsolete
+    }
+}

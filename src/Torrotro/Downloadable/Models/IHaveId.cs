@@ -1,0 +1,7 @@
+namespace Torrotro.Downloadable.Models
+{
+	public interface IHaveId
+	{
+		string Id { get; }
+	}
+}
