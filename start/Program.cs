@@ -13,6 +13,7 @@ public static class Program {
 	public static int Main(string[] args) {
 		Console.OutputEncoding = Encoding.UTF8;
 		Scenes.Register();
+		Scenes.InstallProject();
 		EngineLoop.BusyChecks.Add(() => DG.Tweening.DOTween.TotalPlayingTweens() > 0);
 		SceneManager.LoadNow("Boot");
 		Settle();

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Acme.Advertise
 {
     public interface IAdvertiseProvider
@@ -8,5 +10,17 @@ namespace Acme.Advertise
         /// True when the ad was shown.
         /// </summary>
         bool Show(AdvertiseKind kind);
+    }
+
+    public interface IAdvertisePreload
+    {
+        void Preload();
+    }
+
+    public interface IBannerProvider
+    {
+        void Show();
+        void Hide();
+        Vector2 Size();
     }
 }

@@ -1,0 +1,8 @@
+namespace Acme.Interfaces
+{
+    public interface INoAdsMarket
+    {
+        bool HasNoAds { get; }
+        void Buy();
+    }
+}

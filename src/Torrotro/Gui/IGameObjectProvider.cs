@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Torrotro.Gui
+{
+	public interface IGameObjectProvider
+	{
+		bool IsDirty { get; }
+		bool HasNext();
+		GameObject Next();
+	}
+}
