@@ -1,11 +1,4 @@
-using Ads;
 using Advertise;
-using Assets.Scripts.AdsSupport;
-using Assets.Scripts.GDPR;
-using Assets.Scripts.Shared;
-using DodoPuzzle.PuzzleConfiguration.ManagerPc.Tools;
-using GooglePlayGames;
-using Heyzap;
 using PuzzleGame.Game.UI;
 using UnityEngine;
 

@@ -117,7 +117,7 @@ namespace PuzzleGame . Game . UI {
         }
 
         private GameObject getSectionPrefabBySectionType ( DLC . StoreSectionContentType type ) {
-            return PrefabsManager . LoadPrefab ( type == DLC . StoreSectionContentType . BANNER ? PrefabsManager . PREFABS_FEATURES . STORE_BANNER_SECTION : PrefabsManager . PREFABS_FEATURES . STORE_PACKAGE_SECTION );
+            return PrefabsManager . LoadPrefab ( type == DLC . StoreSectionContentType . BANNER ? PrefabsManager . PREFABS_FEATURES . STORE_BANNER_SECTION : PrefabsManager . PREFABS_FEATURES . STORE_SET_SECTION );
         }
 
         public void CreatePackages ( SectionBehaviour uiSection , DLC . StoreSection section ) {

@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static class Host {
-	/// <summary>A click on an object, routed as NGUI's camera routes it.</summary>
-	public static void Click(GameObject target) {
-		UICamera.Click(target);
+	/// <summary>A click on an object, routed as NGUI's camera routes it; on a slider or progress bar, at a
+	/// point along it (0..1), which sets its value there.</summary>
+	public static void Click(GameObject target, float? at = null) {
+		var bar = target.GetComponent<UIProgressBar>();
+		if (at.HasValue && bar != null) bar.value = at.Value;
+		else UICamera.Click(target);
 		EngineLoop.Frame();
 	}
 
@@ -22,5 +25,9 @@ public static class Host {
 		foreach (var label in go.GetComponents<UILabel>()) yield return "\"" + label.text + "\"";
 		foreach (var sprite in go.GetComponents<UISprite>()) yield return "[" + sprite.spriteName + "]";
 		foreach (var texture in go.GetComponents<UITexture>()) if (texture.mainTexture != null) yield return "<" + texture.mainTexture.name + ">";
+		foreach (var bar in go.GetComponents<UIProgressBar>()) yield return "(" + bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + ")";
+		foreach (var source in go.GetComponents<AudioSource>())
+			yield return "{" + (source.clip != null ? source.clip.name : "no clip") + " volume " + source.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + (source.mute ? " muted" : "") + "}";
+		foreach (var toggle in go.GetComponents<UIToggle>()) yield return toggle.value ? "(on)" : "(off)";
 	}
 }

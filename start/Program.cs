@@ -38,9 +38,13 @@ public static class Program {
 				Show();
 				return true;
 			case "click":
-				var target = Find(argument);
-				if (target == null) Console.Out.WriteLine("no active object named " + argument);
-				else Host.Click(target);
+				var space = argument.LastIndexOf(' ');
+				float at = 0;
+				var hasAt = space > 0 && float.TryParse(argument.Substring(space + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out at);
+				var name = hasAt ? argument.Substring(0, space).Trim() : argument;
+				var target = Find(name);
+				if (target == null) Console.Out.WriteLine("no active object named " + name);
+				else Host.Click(target, hasAt ? at : (float?)null);
 				return true;
 			case "tap":
 				var xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(float.Parse).ToArray();
@@ -63,7 +67,7 @@ public static class Program {
 			case "quit":
 				return false;
 			default:
-				Console.Out.WriteLine("commands: show, click NAME, tap X Y, key NAME, wait S, offline, online, quit");
+				Console.Out.WriteLine("commands: show, click NAME [AT], tap X Y, key NAME, wait S, offline, online, quit");
 				return true;
 		}
 	}

@@ -121,6 +121,10 @@ namespace DLC
 		private IEnumerator StartGame()
 		{
 			yield return StartCoroutine(VerifyContent());
+			if (Content.DefaultOpenedPackage == null)
+			{
+				Content.DefaultOpenedPackage = Content.GetPictureSet(_precompiledContent.PictureSets.Keys.First());
+			}
 			// Content is saved before the scene loads, so status changes made while copying are
 			// kept.
 			ContentLoader.Save();

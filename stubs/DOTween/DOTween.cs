@@ -4,7 +4,8 @@
 // if made before the runner's Update); its last update sets the exact end value, then OnComplete runs,
 // then (AutoKill, the default) it is removed. A tween whose target was destroyed is killed silently; one
 // whose callback throws is logged and killed.
-// Host-facing: DOTween.TotalPlayingTweens() counts tweens still to finish (for an idle check).
+// Host-facing: DOTween.TotalPlayingTweens() counts tweens still to finish whose end the game acts on
+// (DOVirtual values and delayed calls, tweens with OnComplete), for an idle check.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -156,7 +157,7 @@ namespace DG.Tweening {
 		}
 
 		/// <summary>Host: how many tweens (and delayed calls) have yet to finish.</summary>
-		public static int TotalPlayingTweens() { return tweens.Count(t => !t.killed && !t.completed); }
+		public static int TotalPlayingTweens() { return tweens.Count(t => !t.killed && !t.completed && (t.target == null || t.onComplete != null) && !(t is Sequence && t.onComplete == null)); }
 
 		static IEnumerable<Tween> All() {
 			var stack = new Stack<Tween>(tweens.AsEnumerable().Reverse());

@@ -164,10 +164,10 @@ namespace UnityEngine {
 		/// <summary>More work the host waits for before the game counts as idle (a library's running tweens).</summary>
 		public static readonly List<Func<bool>> BusyChecks = new List<Func<bool>>();
 
-		/// <summary>Whether work waits for the next frames: a scene load, a destroy, a coroutine that is not on a timer.</summary>
+		/// <summary>Whether work waits for the next frames: a scene load, a destroy, a Start, a coroutine that is not on a timer.</summary>
 		public static bool Busy {
 			get {
-				return pendingDestroy.Any(p => p.Value <= Time.time + FrameTime) || SceneManagement.SceneManager.Loading
+				return pendingDestroy.Any(p => p.Value <= Time.time + FrameTime) || SceneManagement.SceneManager.Loading || Live().Any(b => !b.started)
 					|| Roots().SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).Any(b => b.coroutines.Any(c => c.Busy))
 					|| BusyChecks.Any(check => check());
 			}

@@ -45,10 +45,10 @@ namespace UnityEngine {
 		public byte[] bytes { get { Settle(); return data ?? new byte[0]; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+		public Texture2D texture { get { var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(url.Replace('\\', '/')) }; t.LoadImage(bytes); return t; } }
 		public Texture2D textureNonReadable { get { return texture; } }
 		public AudioClip GetAudioClip(bool threeD, bool stream) {
-			return new AudioClip { name = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).LocalPath : url), length = 60f };
+			return new AudioClip { name = Path.GetFileNameWithoutExtension(url.Replace('\\', '/')), length = 60f };
 		}
 		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
 		public void Dispose() { }

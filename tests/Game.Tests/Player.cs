@@ -28,6 +28,22 @@ public sealed class Player : IDisposable {
 		}
 	}
 
+	/// <summary>The lines the last `show` printed.</summary>
+	public static string[] LastShow(string output) {
+		var block = output.Substring(output.LastIndexOf("> show\n", StringComparison.Ordinal) + 7);
+		var end = block.IndexOf("\n> ", StringComparison.Ordinal);
+		return (end < 0 ? block : block.Substring(0, end)).Split('\n').Where(l => l.Length > 0 && !l.StartsWith("[")).ToArray();
+	}
+
+	/// <summary>The lines of the first node whose line starts with name, and of its children.</summary>
+	public static string[] Node(string[] tree, string name) {
+		var start = Array.FindIndex(tree, l => l.TrimStart().StartsWith(name, StringComparison.Ordinal));
+		if (start < 0) return new string[0];
+		var depth = tree[start].Length - tree[start].TrimStart().Length;
+		var lines = tree.Skip(start + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth);
+		return new[] { tree[start] }.Concat(lines).ToArray();
+	}
+
 	/// <summary>The game's PlayerPrefs as saved in its data folder.</summary>
 	public System.Collections.Generic.Dictionary<string, string> Prefs() {
 		var prefs = new System.Collections.Generic.Dictionary<string, string>();

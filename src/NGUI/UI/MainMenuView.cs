@@ -1,5 +1,4 @@
 using UnityEngine;
-using PuzzleGame.Timers;
 
 namespace NGUI.UI
 {

@@ -1,7 +1,7 @@
 using System;
 using DG.Tweening;
 using Torrotro.Gui;
-using Torrotro.Gui.GameSignal;
+using static Torrotro.Gui.GameSignal;
 using UnityEngine;
 using Zenject;
 

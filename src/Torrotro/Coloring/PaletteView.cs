@@ -1,6 +1,6 @@
 using System;
 using Torrotro.Coloring.Helpers;
-using Torrotro.Gui.GameSignal;
+using static Torrotro.Gui.GameSignal;
 using JetBrains.Annotations;
 using UnityEngine;
 using Zenject;

@@ -35,6 +35,7 @@ namespace Torrotro.Gui
 
         public void Initialize(Transform parent)
         {
+            _onIconClick.Unlisten(Click);
             _onIconClick.Listen(Click);
             _view.SetParent(parent);
             _view.Listen(_onIconClick);

@@ -1,5 +1,4 @@
 using System;
-using Acme.Downloadable;
 using Acme.Gui;
 using Torrotro.Downloadable;
 using Torrotro.Downloadable.Models;

@@ -1,5 +1,6 @@
 using System;
 using Acme.NguiDOTween;
+using Acme.Utils;
 using DG.Tweening;
 using UnityEngine;
 using Torrotro.Coloring.Utils;

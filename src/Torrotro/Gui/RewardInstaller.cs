@@ -4,7 +4,7 @@ using Acme.Cloud.DataService;
 using Acme.Common;
 using Acme.Rewards;
 using Acme.Rewards.Controllers;
-using Torrotro.PuzzleGame.Game.UI;
+using PuzzleGame.Game.UI;
 using UnityEngine;
 using Zenject;
 

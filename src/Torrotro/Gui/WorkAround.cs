@@ -1,7 +1,6 @@
 using Acme.Gui;
 using Acme.Utils;
 using Torrotro.Gui;
-using Torrotro.Gui.Controllers;
 using Torrotro.Gui.Views;
 using UnityEngine;
 using Zenject;

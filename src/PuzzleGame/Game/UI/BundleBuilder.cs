@@ -98,7 +98,7 @@ namespace PuzzleGame.Game.UI
 
 		GameObject getSectionPrefabBySectionType(StoreSectionContentType type)
         {
-            return PrefabsManager.LoadPrefab((type == StoreSectionContentType.PACKAGES) ? PrefabsManager.PREFABS_FEATURES.STORE_SECTION : PrefabsManager.PREFABS_FEATURES.STORE_BANNER_SECTION);
+            return PrefabsManager.LoadPrefab((type == StoreSectionContentType.PACKAGES) ? PrefabsManager.PREFABS_FEATURES.STORE_SET_SECTION : PrefabsManager.PREFABS_FEATURES.STORE_BANNER_SECTION);
         }
 
 		public void CreatePackages()

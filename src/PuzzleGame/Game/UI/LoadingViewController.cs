@@ -1,5 +1,4 @@
 using UnityEngine;
-using PuzzleGame.Controllers.Resources;
 
 namespace PuzzleGame.Game.UI {
 	/// <summary>

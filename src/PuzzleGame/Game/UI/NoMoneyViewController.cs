@@ -2,7 +2,6 @@ using NGUI.UI;
 using UnityEngine;
 using Advertise;
 using System.Collections.Generic;
-using DLC.CircularBuffer;
 
 namespace PuzzleGame.Game.UI
 {

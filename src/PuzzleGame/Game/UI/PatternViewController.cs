@@ -1,6 +1,5 @@
 using UnityEngine;
 using Advertise;
-using DLC.CircularBuffer;
 
 namespace PuzzleGame.Game.UI
 {

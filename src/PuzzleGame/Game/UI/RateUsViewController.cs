@@ -1,7 +1,6 @@
 using NGUI.UI;
 using UnityEngine;
 using Advertise;
-using DLC.CircularBuffer;
 
 namespace PuzzleGame.Game.UI
 {

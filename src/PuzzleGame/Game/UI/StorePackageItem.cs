@@ -23,11 +23,11 @@ namespace PuzzleGame.Game.UI
 				NGUITools.AddChild (GuiManager.GetUiRoot ().gameObject, Resources.Load ("Prefabs/UI/Loader") as GameObject);
 				Advertise.AnalyticsManager.Send ("image_library", "shelf");
 				Advertise.AnalyticsManager.Send ("more_images", "shelf");
-				NGUI.UI.UiSystem.NavigationController.PushViewStatic (new StoreViewController (GuiManager.GetUiRoot()));
+				UiSystem.NavigationController.PushViewStatic (new StoreViewController (GuiManager.GetUiRoot()));
 			}
 			else
 			{
-				NGUI.UI.UiSystem.NavigationController.PushPopUpStatic (new InfoViewController (SmartLocalization.LanguageManager.Instance.GetTextValue ("msgNoInternet"), GuiManager.GetUiRoot ()));
+				UiSystem.NavigationController.PushPopUpStatic (new InfoViewController (SmartLocalization.LanguageManager.Instance.GetTextValue ("msgNoInternet"), GuiManager.GetUiRoot ()));
 			}
 		}
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using NGUI.UI;
 using DLC;
-using DLC.CircularBuffer;
 using DLC.Downloader;
 using PuzzleGame.Game.UI;
 
@@ -28,11 +27,11 @@ namespace PuzzleGame.Game.UI
 				NGUITools.AddChild (GuiManager.GetUiRoot ().gameObject, Resources.Load ("Prefabs/UI/Loader") as GameObject);
 				Advertise.AnalyticsManager.Send ("image_library", "page");
 				Advertise.AnalyticsManager.Send ("more_images", "page");
-				NGUI.UI.UiSystem.NavigationController.PushViewStatic (new StoreViewController (GuiManager.GetUiRoot()));
+				UiSystem.NavigationController.PushViewStatic (new StoreViewController (GuiManager.GetUiRoot()));
 			}
 			else
 			{
-				NGUI.UI.UiSystem.NavigationController.PushPopUpStatic (new InfoViewController (SmartLocalization.LanguageManager.Instance.GetTextValue ("msgNoInternet"), GuiManager.GetUiRoot ()));
+				UiSystem.NavigationController.PushPopUpStatic (new InfoViewController (SmartLocalization.LanguageManager.Instance.GetTextValue ("msgNoInternet"), GuiManager.GetUiRoot ()));
 			}
 		}
 
