@@ -196,6 +196,11 @@ namespace PuzzleGame . Game . UI {
         /// Refreshes every built item whose cover path matches, so items that share one cover all
         /// update.
         /// </summary>
+        private void OnDestroy ( ) {
+            DLC . ContentLoader . OnCoverReady -= updatePackageCover ;
+            DLC . ContentLoader . OnFetchCompleted -= OnFetchCompleted ;
+        }
+
         private void updatePackageCover ( string CoverPath ) {
             foreach( var p in buildedPackages . Values ) {
                 if ( p . CoverPath == CoverPath ) {

@@ -12,6 +12,7 @@ public static class Program {
 
 	public static int Main(string[] args) {
 		Console.OutputEncoding = Encoding.UTF8;
+		Servers.Start();
 		Scenes.Register();
 		Scenes.InstallProject();
 		EngineLoop.BusyChecks.Add(() => DG.Tweening.DOTween.TotalPlayingTweens() > 0);

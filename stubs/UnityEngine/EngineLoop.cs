@@ -167,7 +167,7 @@ namespace UnityEngine {
 		/// <summary>Whether work waits for the next frames: a scene load, a destroy, a Start, a coroutine that is not on a timer.</summary>
 		public static bool Busy {
 			get {
-				return pendingDestroy.Any(p => p.Value <= Time.time + FrameTime) || SceneManagement.SceneManager.Loading || Live().Any(b => !b.started)
+				return pendingDestroy.Any(p => p.Value <= Time.time + FrameTime) || SceneManagement.SceneManager.Loading || Live().Any(b => !b.started) || WWW.Pending
 					|| Roots().SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).Any(b => b.coroutines.Any(c => c.Busy))
 					|| BusyChecks.Any(check => check());
 			}

@@ -19,6 +19,7 @@ namespace UnityEngine {
 			if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)) {
 				if (Application.internetReachability == NetworkReachability.NotReachable) { failure = "Cannot resolve destination host"; return; }
 				task = Fetch(url);
+				lock (unobserved) unobserved.Add(this);
 				return;
 			}
 			var path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
@@ -39,7 +40,18 @@ namespace UnityEngine {
 			else failure = task.Exception?.GetBaseException().Message ?? "cancelled";
 		}
 
-		public bool isDone { get { Settle(); return task == null || task.IsCompleted; } }
+		/// <summary>Whether a download is in flight or done without the game having seen it yet.</summary>
+		internal static bool Pending { get { lock (unobserved) return unobserved.Count > 0; } }
+		static readonly System.Collections.Generic.HashSet<WWW> unobserved = new System.Collections.Generic.HashSet<WWW>();
+
+		public bool isDone {
+			get {
+				Settle();
+				var done = task == null || task.IsCompleted;
+				if (done) lock (unobserved) unobserved.Remove(this);
+				return done;
+			}
+		}
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { Settle(); return failure; } }
 		public byte[] bytes { get { Settle(); return data ?? new byte[0]; } }
@@ -51,6 +63,6 @@ namespace UnityEngine {
 			return new AudioClip { name = Path.GetFileNameWithoutExtension(url.Replace('\\', '/')), length = 60f };
 		}
 		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
-		public void Dispose() { }
+		public void Dispose() { lock (unobserved) unobserved.Remove(this); }
 	}
 }

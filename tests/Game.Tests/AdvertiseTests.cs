@@ -9,7 +9,7 @@ using Zenject;
 /// <summary>The project context as the start installs it, once for the test run.</summary>
 public sealed class ProjectFixture {
 	public ProjectFixture() {
-		Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-in-process"));
+		InProcess.Use();
 		Scenes.InstallProject();
 	}
 }

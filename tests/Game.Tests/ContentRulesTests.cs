@@ -3,11 +3,12 @@ using System.IO;
 using System.Linq;
 using DLC;
 using DLC.Marshalling;
+using DLC.Purchases;
 using Xunit;
 
 public class ContentRulesTests {
 	static ContentRulesTests() {
-		Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests-in-process"));
+		InProcess.Use();
 	}
 
 	static string Catalogue(int version, string setName, bool withSecondSet) {
@@ -69,6 +70,53 @@ public class ContentRulesTests {
 		Assert.Equal(new[] { "Sea" }, back.StoreSections["sets"].ContentIDs);
 		Assert.Equal(new[] { "sea", "sky" }, back.StoreBundles["all"].ItemsID);
 		Assert.Equal(100, back.TradingItems["sea"].Cost);
+	}
+
+	[Fact]
+	public void SetsAndPicturesShowAndGoFreeWithinTheirDateWindows() {
+		Func<int, string> day = offset => DateTime.Now.Date.AddDays(offset).ToString("yyyy/MM/dd");
+		Func<int, int, string> frame = (from, to) => "{ \"start_date\": \"" + day(from) + "\", \"end_date\": \"" + day(to) + "\" }";
+		var json = "{ \"json_loaded_compleatly\": true, \"picture_sets\": ["
+			+ "{ \"package_id\": \"Now\", \"size\": 3, \"availability\": true, \"item_id\": \"now\", \"timeframe\": " + frame(-1, 1) + ","
+			+ " \"images\": [ { \"index\": 0, \"free_timeframe\": " + frame(0, 0) + " }, { \"index\": 1, \"free_timeframe\": " + frame(-3, -1) + " },"
+			+ " { \"index\": 2, \"timeframe\": " + frame(-3, -1) + " } ] },"
+			+ "{ \"package_id\": \"Ended\", \"size\": 1, \"availability\": true, \"timeframe\": " + frame(-5, -1) + " },"
+			+ "{ \"package_id\": \"Soon\", \"size\": 1, \"availability\": true, \"timeframe\": " + frame(1, 5) + " },"
+			+ "{ \"package_id\": \"Hidden\", \"size\": 1, \"availability\": false } ] }";
+		var sets = ContentStoreParser.Parse(json, new Content()).PictureSets;
+
+		Assert.True(sets["Now"].ShouldBeDisplayed);
+		Assert.False(sets["Ended"].ShouldBeDisplayed);
+		Assert.False(sets["Soon"].ShouldBeDisplayed);
+		Assert.False(sets["Hidden"].ShouldBeDisplayed);
+		var now = sets["Now"];
+		Assert.True(now.Pictures[0].IsFree);
+		Assert.False(now.Pictures[1].IsFree);
+		Assert.Equal(1, now._freePictures);
+		Assert.Equal(2, now.AvailableSize);
+		Assert.Same(now.Pictures[1], now.GetAvailablePicture(1));
+		sets["Ended"].UpdateStatus();
+		Assert.Equal(PictureSetStatus.Obsolete, sets["Ended"].Status);
+	}
+
+	[Fact]
+	public void OnlyTheNoAdsPurchaseGrantsNoAds() {
+		ContentLoader.Init();
+		Prime31.P31Prefs.setInt("NOADS", 0);
+		var coins = GameStoreAssets.GetMoneyBalance();
+		Soomla.Store.Market.PaysForTests = true;
+		try {
+			StoreEventHandler.StartPurchaseCoins(GameStoreAssets.ItemPackCoins1);
+			Assert.Equal(coins + 400, GameStoreAssets.GetMoneyBalance());
+			Assert.Equal(0, Prime31.P31Prefs.getInt("NOADS"));
+
+			StoreEventHandler.StartPurchaseMarket(GameStoreAssets.NoAds);
+			Assert.Equal(1, Prime31.P31Prefs.getInt("NOADS"));
+		}
+		finally {
+			Soomla.Store.Market.PaysForTests = false;
+			Prime31.P31Prefs.setInt("NOADS", 0);
+		}
 	}
 
 	[Fact]

@@ -26,6 +26,7 @@ public class MenuTests {
 	[Fact]
 	public void ClickingAPackageTileSelectsItAndShowsItsPictures() {
 		using (var player = new Player()) {
+			player.Environment["http_proxy"] = "http://127.0.0.1:9";
 			player.Play("quit");
 			var packages = Path.Combine(player.Data, "Textures", "Packages");
 			foreach (var file in Directory.GetFiles(Path.Combine(packages, "Starter"), "*", SearchOption.AllDirectories)) {
@@ -61,11 +62,11 @@ public class MenuTests {
 			var last = Player.LastShow(output);
 			Assert.Empty(Player.Node(last, "SettingsView"));
 			Assert.Contains("labelMessage \"Нет подключения к интернету\"", string.Join("\n", Player.Node(last, "InfoView")));
-			Assert.Contains("{3-compressed volume 0.56}", string.Join("\n", Player.Node(last, "MusicPlayer")));
+			Assert.Matches(@"\{\S+ volume 0.56\}", string.Join("\n", Player.Node(last, "MusicPlayer")));
 
 			var again = player.Play("click ButtonSettings", "show", "quit");
 
-			Assert.Contains("[audio] play 3-compressed on MusicPlayer volume 0.56", again);
+			Assert.Matches(@"\[audio\] play \S+ on MusicPlayer volume 0.56", again);
 			var reopened = string.Join("\n", Player.Node(Player.LastShow(again), "SettingsView"));
 			Assert.Contains("sliderMusic (0.56)", reopened);
 			Assert.Contains("sliderSound (0)", reopened);

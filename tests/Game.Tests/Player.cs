@@ -6,6 +6,15 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+/// <summary>The data folder of the tests that run the game's code in this process: new for each run.</summary>
+public static class InProcess {
+	public static readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	public static void Use() {
+		Environment.SetEnvironmentVariable("GAME_DATA", Data);
+	}
+}
+
 /// <summary>Plays the game as a player does: starts it with the README's command and types commands.</summary>
 public sealed class Player : IDisposable {
 	public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -17,6 +26,7 @@ public sealed class Player : IDisposable {
 			WorkingDirectory = AppContext.BaseDirectory,
 		};
 		info.Environment["GAME_DATA"] = Data;
+		foreach (var variable in Environment) info.Environment[variable.Key] = variable.Value;
 		using (var process = Process.Start(info)) {
 			var errors = process.StandardError.ReadToEndAsync();
 			var output = process.StandardOutput.ReadToEndAsync();
@@ -42,6 +52,17 @@ public sealed class Player : IDisposable {
 		var depth = tree[start].Length - tree[start].TrimStart().Length;
 		var lines = tree.Skip(start + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth);
 		return new[] { tree[start] }.Concat(lines).ToArray();
+	}
+
+	/// <summary>More environment for the next runs (e.g. a proxy).</summary>
+	public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
+
+	/// <summary>Changes an int in the saved PlayerPrefs between runs.</summary>
+	public void SetPref(string key, int value) {
+		var file = Path.Combine(Data, "PlayerPrefs.json");
+		var prefs = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(file));
+		prefs[key] = new System.Text.Json.Nodes.JsonArray("int", value);
+		File.WriteAllText(file, prefs.ToJsonString());
 	}
 
 	/// <summary>The game's PlayerPrefs as saved in its data folder.</summary>

@@ -74,6 +74,7 @@ namespace DLC.Purchases {
         public void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra)
         {
             Debug.LogWarning("onMarketPurchase\n" + pvi.Name + "\n" + payload);
+            if (pvi.ItemId != GameStoreAssets.NoAdsId) return;
             Prime31.P31Prefs.setInt("NOADS", 1);
             Prime31.P31Prefs.synchronize();
             if (NoAdsObtained != null) {
