@@ -12,22 +12,41 @@ public static class Host {
 		EngineLoop.Frame();
 	}
 
-	/// <summary>A touch at a screen point: pressed one frame, released the next.</summary>
+	/// <summary>A touch at a screen point: pressed one frame, released the next; NGUI's camera clicks
+	/// the object whose collider is under the point.</summary>
 	public static void Tap(Vector2 point) {
 		Input.SetPointer(point, TouchPhase.Began);
 		EngineLoop.Frame();
 		Input.SetPointer(point, TouchPhase.Ended);
+		RaycastHit hit;
+		var camera = Camera.main;
+		if (camera != null && Physics.Raycast(camera.ScreenPointToRay(point), out hit)) UICamera.Click(hit.collider.gameObject);
 		EngineLoop.Frame();
 	}
 
 	/// <summary>What `show` prints beside an object's name: label texts, sprite and texture names.</summary>
 	public static IEnumerable<string> Describe(GameObject go) {
 		foreach (var label in go.GetComponents<UILabel>()) yield return "\"" + label.text + "\"";
-		foreach (var sprite in go.GetComponents<UISprite>()) yield return "[" + sprite.spriteName + "]";
+		foreach (var sprite in go.GetComponents<UISprite>())
+			yield return "[" + sprite.spriteName + (sprite.color == Color.white ? "" : " #" + Hex(sprite.color)) + "]";
+		foreach (var filter in go.GetComponents<MeshFilter>())
+			if (filter.sharedMesh != null) yield return "{" + string.Join(" ", Runs(filter.sharedMesh.colors32)) + "}";
 		foreach (var texture in go.GetComponents<UITexture>()) if (texture.mainTexture != null) yield return "<" + texture.mainTexture.name + ">";
 		foreach (var bar in go.GetComponents<UIProgressBar>()) yield return "(" + bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + ")";
 		foreach (var source in go.GetComponents<AudioSource>())
 			yield return "{" + (source.clip != null ? source.clip.name : "no clip") + " volume " + source.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + (source.mute ? " muted" : "") + "}";
 		foreach (var toggle in go.GetComponents<UIToggle>()) yield return toggle.value ? "(on)" : "(off)";
+	}
+
+	static string Hex(Color32 c) { return c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + c.a.ToString("X2"); }
+
+	/// <summary>A mesh's vertex colours in order, as runs: "FFFFFFFF*4 FF0000FF*4".</summary>
+	static IEnumerable<string> Runs(Color32[] colors) {
+		for (int i = 0; i < colors.Length;) {
+			int j = i;
+			while (j < colors.Length && colors[j].Equals(colors[i])) j++;
+			yield return Hex(colors[i]) + "*" + (j - i);
+			i = j;
+		}
 	}
 }

@@ -41,9 +41,10 @@ public static class Program {
 			case "click":
 				var space = argument.LastIndexOf(' ');
 				float at = 0;
-				var hasAt = space > 0 && float.TryParse(argument.Substring(space + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out at);
+				var target = Find(argument);
+				var hasAt = target == null && space > 0 && float.TryParse(argument.Substring(space + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out at);
 				var name = hasAt ? argument.Substring(0, space).Trim() : argument;
-				var target = Find(name);
+				if (hasAt) target = Find(name);
 				if (target == null) Console.Out.WriteLine("no active object named " + name);
 				else Host.Click(target, hasAt ? at : (float?)null);
 				return true;

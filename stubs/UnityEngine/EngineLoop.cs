@@ -57,6 +57,8 @@ namespace UnityEngine {
 		internal static object Send(Object target, string name, object arg) {
 			var m = FindMethod(target.GetType(), name);
 			if (m == null) return null;
+			// As in Unity, a method that takes a value gets no call when none is sent.
+			if (arg == null && m.GetParameters().Length == 1) return null;
 			try { return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 		}

@@ -18,7 +18,7 @@ namespace UnityEngine {
 		public static object FromJson(string json, Type type) {
 			if (string.IsNullOrEmpty(json)) return null;
 			var node = JsonNode.Parse(json);
-			var target = Activator.CreateInstance(type, true);
+			var target = Create(type);
 			Fill(target, node as JsonObject);
 			return target;
 		}
@@ -76,9 +76,17 @@ namespace UnityEngine {
 				foreach (var item in node as JsonArray ?? new JsonArray()) list.Add(Read(item, type.GetGenericArguments()[0]));
 				return list;
 			}
-			var target = Activator.CreateInstance(type, true);
+			var target = Create(type);
 			Fill(target, node as JsonObject);
 			return target;
+		}
+
+		/// <summary>A new object to fill: through its parameterless constructor where it has one, else
+		/// without running any, as Unity's deserializer does.</summary>
+		static object Create(Type type) {
+			if (type.IsValueType || type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				return Activator.CreateInstance(type, true);
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 		}
 	}
 }

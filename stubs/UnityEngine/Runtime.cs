@@ -28,7 +28,7 @@ namespace UnityEngine {
 		public static TextWriter Out = Console.Error;
 		static void Write(LogType type, object message, string stack = "") {
 			var text = message == null ? "Null" : message.ToString();
-			Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
+			Out.WriteLine(type == LogType.Log ? text : type + ": " + text + (type == LogType.Exception ? "\n" + stack : ""));
 			Application.Log(text, stack, type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }

@@ -72,3 +72,44 @@ public class ColoringTests {
 		}
 	}
 }
+
+public class FillRulesTests {
+	[Fact]
+	public void FillAnimationEndsOnTheExactColourAndUndoGoesLastFirst() {
+		var picture = new GameObject("fill picture", typeof(MeshFilter));
+		var eye = new GameObject("fill camera");
+		eye.transform.position = new Vector3(0, 0, -10);
+		var camera = eye.AddComponent<Camera>();
+		camera.orthographicSize = 512;
+		camera.backgroundColor = Color.white;
+		try {
+			var controller = new CanvasController(new Canvas(picture.GetComponent<MeshFilter>(), Pictures.Packed(2)), new CanvasRenderer(camera, new RenderTexture(1024, 1024, 24)));
+			var history = new Torrotro.Coloring.Playing.Tools.History(controller);
+			var fill = new Torrotro.Coloring.Playing.Tools.FloodFill(controller);
+			var left = new Vector2(100, 100);
+			var right = new Vector2(900, 100);
+			var odd = new Color(0.3f, 0.55f, 0.7f);
+			System.Action<Vector2, Color> use = (at, colour) => { if (history.Use(at, colour)) fill.Use(at, colour); };
+			System.Action settle = () => { for (int i = 0; i < 15; i++) EngineLoop.Frame(); };
+
+			use(left, odd); settle();
+			use(left, Color.red); settle();
+			use(right, Color.blue); settle();
+			Assert.Equal((Color32)Color.red, controller.GetColor(new Vector2(150, 150)));
+			Assert.False(history.Use(right, Color.blue));
+
+			foreach (var expected in new[] { (Color32)Color.white, (Color32)odd, (Color32)Color.white }) {
+				var item = history.Undo();
+				fill.Use(item.Position, item.Previous);
+				settle();
+				Assert.Equal(expected, controller.GetColor(item.Position));
+			}
+			Assert.Null(history.Undo());
+			Assert.Equal(0f, controller.Progress);
+		}
+		finally {
+			Object.DestroyImmediate(picture);
+			Object.DestroyImmediate(eye);
+		}
+	}
+}

@@ -1,5 +1,5 @@
 // Stand-in for the ad service's SDK (the game's own ad bridge): nothing is shown; each call is
-// printed, and a shown rewarded video finishes at once.
+// printed, and a shown rewarded video finishes at once (on the next frame).
 using System;
 using Acme.Advertise.Ad.Enums;
 using UnityEngine;
@@ -13,6 +13,7 @@ namespace Acme.Advertise.Ad
         public AdState videoState = AdState.NotReady;
         public Action OnVideoFinishedCallback;
         private bool _banner;
+        private bool _videoShown;
 
         public void PreloadFullscreen()
         {
@@ -34,6 +35,17 @@ namespace Acme.Advertise.Ad
         {
             Print("rewarded video shown");
             videoState = AdState.NotReady;
+            _videoShown = true;
+        }
+
+        /// <summary>
+        /// A shown video finishes on the next frame, as the service answers after the call.
+        /// </summary>
+        private void Update()
+        {
+            if (!_videoShown) return;
+            _videoShown = false;
+            Print("rewarded video finished");
             if (OnVideoFinishedCallback != null)
                 OnVideoFinishedCallback();
         }
