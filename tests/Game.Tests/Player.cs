@@ -57,11 +57,11 @@ public sealed class Player : IDisposable {
 	/// <summary>More environment for the next runs (e.g. a proxy).</summary>
 	public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
 
-	/// <summary>Changes an int in the saved PlayerPrefs between runs.</summary>
-	public void SetPref(string key, int value) {
+	/// <summary>Changes an int or a string in the saved PlayerPrefs between runs.</summary>
+	public void SetPref(string key, object value) {
 		var file = Path.Combine(Data, "PlayerPrefs.json");
 		var prefs = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(file));
-		prefs[key] = new System.Text.Json.Nodes.JsonArray("int", value);
+		prefs[key] = value is int i ? new System.Text.Json.Nodes.JsonArray("int", i) : new System.Text.Json.Nodes.JsonArray("string", value.ToString());
 		File.WriteAllText(file, prefs.ToJsonString());
 	}
 

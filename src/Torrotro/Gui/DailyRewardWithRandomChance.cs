@@ -57,7 +57,7 @@ namespace Torrotro.Gui
 		{
 			// Clamped to the last configured day, so later days reuse the final day's rewards.
 			get { return Mathf.Min(dataService.GetInt(DAY, 0), settings.Days.Length - 1); }
-			set { dataService.GetInt(DAY, dataService.GetInt(DAY, 0)); }
+			set { dataService.SetInt(DAY, value); }
 		}
 
 		/// <summary>
