@@ -245,8 +245,6 @@ public class UIProgressBar : MonoBehaviour {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	protected bool mIsDirty;
 
-	public UIWidget foregroundWidget { get { return mFG; } set { mFG = value; mIsDirty = true; } }
-	public UIWidget backgroundWidget { get { return mBG; } set { mBG = value; mIsDirty = true; } }
 	public FillDirection fillDirection { get { return mFill; } set { mFill = value; mIsDirty = true; } }
 	public bool isHorizontal { get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; } }
 	public bool isInverted { get { return mFill == FillDirection.RightToLeft || mFill == FillDirection.TopToBottom; } }

@@ -190,7 +190,6 @@ public class UIDragScrollView : MonoBehaviour {
 public class UICenterOnChild : MonoBehaviour {
 	GameObject mCentered;
 
-	public GameObject centeredObject { get { return mCentered; } }
 
 	/// <summary>Centres on the active child nearest to the middle of the view.</summary>
 	public void Recenter() {

@@ -81,19 +81,6 @@ public abstract class UITweener : MonoBehaviour {
 	/// <summary>Sets the tweened value for factor (0: from, 1: to).</summary>
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
-	public void Play(bool forward) {
-		mDirection = forward ? 1f : -1f;
-		enabled = true;
-	}
-
-	/// <summary>Back to the start of the current direction (from when forward, to when reversed), applied now.</summary>
-	public void ResetToBeginning() {
-		mStarted = false;
-		mFactor = mDirection < 0f ? 1f : 0f;
-		Sample(mFactor, false);
-	}
 
 	/// <summary>Makes the callback the only thing run when the tween finishes.</summary>
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }

@@ -236,9 +236,7 @@ public class UITexture : UIBasicSprite {
 /// <summary>A text widget.</summary>
 public class UILabel : UIWidget {
 	[SerializeField] string mText = string.Empty;
-	[SerializeField] int mFontSize = 16;
 	public string text { get { return mText; } set { mText = value ?? string.Empty; } }
-	public int fontSize { get { return mFontSize; } set { mFontSize = value; } }
 }
 
 /// <summary>A panel: the widgets under it share its alpha, depth and clipping region.</summary>

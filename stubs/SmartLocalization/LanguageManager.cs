@@ -46,11 +46,6 @@ namespace SmartLocalization {
 			}
 		}
 
-		/// <summary>The languages listed in Localization/languages, in file order (a copy).</summary>
-		public List<SmartCultureInfo> GetSupportedLanguages() {
-			return new List<SmartCultureInfo>(SupportedLanguages());
-		}
-
 		/// <summary>The supported language with this code (case ignored), or null.</summary>
 		public SmartCultureInfo GetCultureInfo(string languageCode) {
 			if (string.IsNullOrEmpty(languageCode)) {

@@ -5,16 +5,12 @@ using System;
 using System.Linq;
 
 namespace UnityEngine {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour {
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public float depth;
-		public int cullingMask = -1;
 		public Color backgroundColor = new Color(0, 0, 0, 0);
-		public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 		public RenderTexture targetTexture;
 
 		public static Camera main {

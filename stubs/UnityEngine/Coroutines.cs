@@ -11,34 +11,11 @@ namespace UnityEngine {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public abstract class CustomYieldInstruction : IEnumerator {
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction {
-		readonly float until;
-		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction {
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction {
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
 
 	public class AsyncOperation : YieldInstruction {
 		internal Func<bool> check;
-		public bool allowSceneActivation = true;
 		public bool isDone { get { return check == null || check(); } }
 		public float progress { get { return isDone ? 1f : 0.9f; } }
-		public int priority;
 	}
 
 	public sealed class Coroutine : YieldInstruction {
@@ -63,7 +40,6 @@ namespace UnityEngine {
 				if (done) return false;
 				switch (waitingOn) {
 					case WaitForSeconds _: return false;
-					case CustomYieldInstruction _: return false;
 					case Coroutine c: return c.done || c.Busy;
 					default: return true;
 				}

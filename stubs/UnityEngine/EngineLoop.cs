@@ -158,7 +158,7 @@ namespace UnityEngine {
 		static void RunInvokes(MonoBehaviour b) {
 			foreach (var call in b.invokes.ToArray()) {
 				if (call.at > Time.time || !b.invokes.Contains(call)) continue;
-				if (call.repeat < 0) b.invokes.Remove(call); else call.at += Mathf.Max(call.repeat, FrameTime);
+				b.invokes.Remove(call);
 				Send(b, call.method, null);
 			}
 		}

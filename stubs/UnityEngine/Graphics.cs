@@ -8,14 +8,10 @@ using System.Linq;
 
 namespace UnityEngine {
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Texture : Object {
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
 
 	public class Texture2D : Texture {
@@ -25,14 +21,10 @@ namespace UnityEngine {
 			this.width = width; this.height = height;
 			pixels = new Color32[width * height];
 		}
-		public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Enumerable.Repeat(new Color32(255, 255, 255, 255), 16).ToArray()); return t; } }
 
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-		public Color[] GetPixels() { return pixels.Select(p => (Color)p).ToArray(); }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
-		public void SetPixels(Color[] colors) { pixels = colors.Select(c => (Color32)c).ToArray(); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; return true; }
@@ -73,12 +65,6 @@ namespace UnityEngine {
 				}
 			return data;
 		}
-		public byte[] EncodeToPNG() {
-			using (var stream = new MemoryStream()) {
-				new StbImageWriteSharp.ImageWriter().WritePng(Raw(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
-				return stream.ToArray();
-			}
-		}
 		public byte[] EncodeToJPG(int quality = 75) {
 			using (var stream = new MemoryStream()) {
 				new StbImageWriteSharp.ImageWriter().WriteJpg(Raw(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
@@ -96,8 +82,6 @@ namespace UnityEngine {
 			pixels = new Color32[width * height];
 		}
 		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
 	}
 
 	public class Sprite : Object {
@@ -105,18 +89,7 @@ namespace UnityEngine {
 		public Rect rect;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
 	}
-	public class Shader : Object {
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-	public class Material : Object {
-		public Shader shader;
-		public Texture mainTexture;
-		public Color color = Color.white;
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
-		public void SetTexture(string property, Texture texture) { mainTexture = texture; }
-		public void SetColor(string property, Color c) { color = c; }
-	}
+	public class Material : Object { }
 
 	public class Mesh : Object {
 		Vector3[] verts = new Vector3[0];
@@ -136,7 +109,6 @@ namespace UnityEngine {
 		public void SetTriangles(int[] t, int submesh) { tris = (int[])t.Clone(); }
 		public void SetColors(List<Color32> c) { cols = c.ToArray(); }
 		public void SetColors(List<Color> c) { cols = c.Select(x => (Color32)x).ToArray(); }
-		public void SetUVs(int channel, List<Vector2> u) { uvs = u.ToArray(); }
 		public void Clear() { verts = new Vector3[0]; uvs = new Vector2[0]; cols = new Color32[0]; tris = new int[0]; }
 		public void RecalculateBounds() {
 			if (verts.Length == 0) { bounds = new Bounds(); return; }
@@ -144,7 +116,6 @@ namespace UnityEngine {
 			foreach (var v in verts) { min = Vector3.Min(min, v); max = Vector3.Max(max, v); }
 			bounds = new Bounds(); bounds.SetMinMax(min, max);
 		}
-		public void RecalculateNormals() { }
 		public void UploadMeshData(bool markNoLongerReadable) { }
 	}
 
@@ -156,7 +127,6 @@ namespace UnityEngine {
 		public bool enabled = true;
 		public Material sharedMaterial;
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public int sortingOrder;
 	}
 	public class MeshRenderer : Renderer { }
 
@@ -172,8 +142,7 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool mute, loop, playOnAwake = true;
-		public float pitch = 1f;
+		public bool mute, loop;
 		float startedAt = -1f;
 		public bool isPlaying { get { return startedAt >= 0 && clip != null && (loop || Time.time - startedAt < Math.Max(clip.length, EngineLoop.FrameTime)); } }
 		public float time { get { return startedAt < 0 ? 0 : Time.time - startedAt; } set { startedAt = Time.time - value; } }
@@ -183,7 +152,6 @@ namespace UnityEngine {
 		}
 		public void Stop() { startedAt = -1f; }
 		public void Pause() { startedAt = -1f; }
-		public void UnPause() { Play(); }
 		public void PlayOneShot(AudioClip shot) { PlayOneShot(shot, 1f); }
 		public void PlayOneShot(AudioClip shot, float volumeScale) {
 			Console.Out.WriteLine("[audio] one shot " + (shot != null ? shot.name : "nothing") + " on " + name + (mute ? " (muted)" : " volume " + (volume * volumeScale).ToString("0.##")));

@@ -22,7 +22,6 @@ namespace UnityEngine {
 			Fill(target, node as JsonObject);
 			return target;
 		}
-		public static void FromJsonOverwrite(string json, object target) { Fill(target, JsonNode.Parse(json) as JsonObject); }
 
 		static JsonNode Write(object value) {
 			if (value == null) return null;

@@ -139,11 +139,6 @@ namespace UnityEngine {
 			}
 			return default(T);
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) {
-			var found = new List<T>();
-			for (var t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents<T>());
-			return found.ToArray();
-		}
 
 		public void SetActive(bool value) {
 			if (active == value) return;
@@ -155,9 +150,6 @@ namespace UnityEngine {
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			foreach (var c in components.ToArray()) EngineLoop.Send(c, methodName, value);
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			foreach (var c in GetComponentsInChildren<Component>(false)) EngineLoop.Send(c, methodName, value);
 		}
 
 		public static GameObject Find(string name) {
@@ -186,9 +178,7 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return owner.GetComponentsInParent<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component {
@@ -228,16 +218,11 @@ namespace UnityEngine {
 		public void StopCoroutine(IEnumerator routine) { foreach (var co in coroutines.Where(c => c.Routine == routine).ToArray()) StopCoroutine(co); }
 		public void StopAllCoroutines() { foreach (var co in coroutines.ToArray()) StopCoroutine(co); }
 
-		public void Invoke(string methodName, float time) { invokes.Add(new InvokeCall { method = methodName, at = Time.time + time, repeat = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new InvokeCall { method = methodName, at = Time.time + time, repeat = repeatRate }); }
-		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
+		public void Invoke(string methodName, float time) { invokes.Add(new InvokeCall { method = methodName, at = Time.time + time }); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	internal class InvokeCall { public string method; public float at, repeat; }
+	internal class InvokeCall { public string method; public float at; }
 
 	public class ScriptableObject : Object {
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }

@@ -10,8 +10,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float unscaledTime { get { return time; } }
 		public static float realtimeSinceStartup { get { return time; } }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float timeScale = 1f;
@@ -33,13 +31,10 @@ namespace UnityEngine {
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e == null ? null : e.GetType().Name + ": " + e.Message, e?.StackTrace ?? ""); }
 		public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, message ?? "Assertion failed"); }
 	}
@@ -47,17 +42,12 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string item) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute {
 		public Type m_Type0, m_Type1, m_Type2;
@@ -84,14 +74,10 @@ namespace UnityEngine {
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static bool isPlaying { get { return true; } }
 		public static string bundleIdentifier { get { return identifier; } }
 		public static string identifier = "com.example.coloring";
 		public static string version = "1.0";
-		public static int targetFrameRate = 30;
-		public static bool runInBackground;
 
 		/// <summary>The folder named by GAME_DATA, else ./data; made when first asked for.</summary>
 		public static string persistentDataPath {
@@ -102,8 +88,6 @@ namespace UnityEngine {
 			}
 		}
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string temporaryCachePath { get { var p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
 
 		/// <summary>True once the game asked to quit; the host ends the run.</summary>
 		public static bool QuitRequested { get; private set; }
@@ -120,12 +104,7 @@ namespace UnityEngine {
 		public static int width = 1080;
 		public static int height = 1920;
 		public static float dpi = 320;
-		public static bool fullScreen = true;
-		public static int sleepTimeout;
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 	}
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	/// <summary>Kept in memory and written as JSON to persistentDataPath/PlayerPrefs.json on Save.</summary>
 	public static class PlayerPrefs {
@@ -215,13 +194,9 @@ namespace UnityEngine {
 		static bool mouseDown, mouseHeld, mouseUp;
 		public static Vector3 mousePosition;
 		public static bool touchSupported { get { return true; } }
-		public static bool multiTouchEnabled = true;
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static Touch[] touchesArray { get { return touches.ToArray(); } }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
@@ -250,27 +225,20 @@ namespace UnityEngine {
 namespace UnityEngine.SceneManagement {
 	public struct Scene {
 		public string name;
-		public int buildIndex;
-		public bool isLoaded;
-		public bool IsValid() { return name != null; }
 	}
 	public enum LoadSceneMode { Single, Additive }
 
 	/// <summary>Scenes are built by the host's registered builders; a load replaces every object not kept by DontDestroyOnLoad.</summary>
 	public static class SceneManager {
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static readonly List<string> order = new List<string>();
 		static string pending;
-		static AsyncOperation pendingOperation;
 		static Scene active;
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-		public static void Register(string name, Action build) { scenes[name] = build; if (!order.Contains(name)) order.Add(name); }
-		public static Scene GetActiveScene() { return active; }
+		public static void Register(string name, Action build) { scenes[name] = build; }
 		internal static bool Loading { get { return pending != null; } }
 
 		public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
-		public static void LoadScene(int buildIndex) { LoadScene(order[buildIndex]); }
 		public static void LoadScene(string name, LoadSceneMode mode) {
 			if (!scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings"); return; }
 			pending = name;
@@ -280,23 +248,20 @@ namespace UnityEngine.SceneManagement {
 			var op = new AsyncOperation();
 			var loadedName = name;
 			op.check = () => active.name == loadedName && pending != loadedName;
-			pendingOperation = op;
 			return op;
 		}
-		public static AsyncOperation LoadSceneAsync(int buildIndex) { return LoadSceneAsync(order[buildIndex]); }
 
 		/// <summary>Loads a scene now (the host's first load); a game's LoadScene takes effect at the end of the frame.</summary>
 		public static void LoadNow(string name) {
 			pending = null;
 			EngineLoop.Unload();
-			active = new Scene { name = name, buildIndex = order.IndexOf(name), isLoaded = true };
+			active = new Scene { name = name };
 			EngineLoop.Load(scenes[name]);
 			Time.LevelLoaded();
 			sceneLoaded?.Invoke(active, LoadSceneMode.Single);
 		}
 		internal static void EndFrame() {
-			if (pending == null || (pendingOperation != null && !pendingOperation.allowSceneActivation)) return;
-			pendingOperation = null;
+			if (pending == null) return;
 			LoadNow(pending);
 		}
 	}

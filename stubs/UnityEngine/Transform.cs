@@ -50,8 +50,6 @@ namespace UnityEngine {
 			if (!wasActive && nowActive) EngineLoop.Activate(gameObject);
 			else if (wasActive && !nowActive) EngineLoop.Deactivate(gameObject);
 		}
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 		public void SetSiblingIndex(int index) {
 			if (parentTransform == null) return;
 			var list = parentTransform.children;
@@ -59,7 +57,6 @@ namespace UnityEngine {
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
 		public Transform Find(string path) {
 			var t = this;
@@ -70,7 +67,5 @@ namespace UnityEngine {
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform other) { for (var t = this; t != null; t = t.parentTransform) if (t == other) return true; return false; }
-		public void Translate(Vector3 d) { localPosition += d; }
 	}
 }

@@ -103,7 +103,6 @@ namespace Zenject {
 		bool installed;
 
 		public DiContainer Container { get; private set; }
-		public static bool HasInstance { get { return instance != null; } }
 		/// <summary>The project context, made (empty, on a DontDestroyOnLoad object) on first use.</summary>
 		public static ProjectContext Instance {
 			get {

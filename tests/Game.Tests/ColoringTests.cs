@@ -42,15 +42,8 @@ public class ColoringTests {
 
 	[Fact]
 	public void MaskFindsTheRegionUnderAPointAndFillColoursOnlyIt() {
-		var picture = new GameObject("picture", typeof(MeshFilter));
-		var eye = new GameObject("camera");
-		eye.transform.position = new Vector3(0, 0, -10);
-		var camera = eye.AddComponent<Camera>();
-		camera.orthographicSize = 512;
-		camera.backgroundColor = Color.blue;
-		try {
-			var canvas = new Canvas(picture.GetComponent<MeshFilter>(), Pictures.Packed(2));
-			var controller = new CanvasController(canvas, new CanvasRenderer(camera, new RenderTexture(1024, 1024, 24)));
+		using (var scene = new Pictures.OnScreen(2)) {
+			var controller = scene.Controller;
 
 			Assert.Equal(0, controller.GetIndex(new Vector2(100, 100)));
 			Assert.Equal(1, controller.GetIndex(new Vector2(900, 100)));
@@ -66,24 +59,14 @@ public class ColoringTests {
 			Assert.Equal(0.25f, controller.Progress);
 			Assert.Equal(new Color32(255, 0, 0, 255), controller.GetColor(new Vector2(900, 100)));
 		}
-		finally {
-			Object.DestroyImmediate(picture);
-			Object.DestroyImmediate(eye);
-		}
 	}
 }
 
 public class FillRulesTests {
 	[Fact]
 	public void FillAnimationEndsOnTheExactColourAndUndoGoesLastFirst() {
-		var picture = new GameObject("fill picture", typeof(MeshFilter));
-		var eye = new GameObject("fill camera");
-		eye.transform.position = new Vector3(0, 0, -10);
-		var camera = eye.AddComponent<Camera>();
-		camera.orthographicSize = 512;
-		camera.backgroundColor = Color.white;
-		try {
-			var controller = new CanvasController(new Canvas(picture.GetComponent<MeshFilter>(), Pictures.Packed(2)), new CanvasRenderer(camera, new RenderTexture(1024, 1024, 24)));
+		using (var scene = new Pictures.OnScreen(2)) {
+			var controller = scene.Controller;
 			var history = new Torrotro.Coloring.Playing.Tools.History(controller);
 			var fill = new Torrotro.Coloring.Playing.Tools.FloodFill(controller);
 			var left = new Vector2(100, 100);
@@ -106,10 +89,6 @@ public class FillRulesTests {
 			}
 			Assert.Null(history.Undo());
 			Assert.Equal(0f, controller.Progress);
-		}
-		finally {
-			Object.DestroyImmediate(picture);
-			Object.DestroyImmediate(eye);
 		}
 	}
 }

@@ -30,4 +30,26 @@ public static class Pictures {
 		packed.Pack(mesh, MeshAsset.PackRegions(mesh));
 		return packed.Unpack();
 	}
+
+	/// <summary>A grid picture in the scene with the camera that renders its mask, as the colouring
+	/// scene holds them, and the canvas controller over it; disposing removes them.</summary>
+	public sealed class OnScreen : System.IDisposable {
+		readonly GameObject picture = new GameObject("picture", typeof(MeshFilter));
+		readonly GameObject eye = new GameObject("mask camera");
+		public readonly Torrotro.Coloring.Playing.CanvasController Controller;
+
+		public OnScreen(int side) {
+			eye.transform.position = new Vector3(0, 0, -10);
+			var camera = eye.AddComponent<Camera>();
+			camera.orthographicSize = 512;
+			camera.backgroundColor = Color.white;
+			var canvas = new Torrotro.Coloring.Playing.Canvas(picture.GetComponent<MeshFilter>(), Packed(side));
+			Controller = new Torrotro.Coloring.Playing.CanvasController(canvas, new Torrotro.Coloring.Playing.CanvasRenderer(camera, new RenderTexture(1024, 1024, 24)));
+		}
+
+		public void Dispose() {
+			Object.DestroyImmediate(picture);
+			Object.DestroyImmediate(eye);
+		}
+	}
 }
