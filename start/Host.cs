@@ -1,5 +1,6 @@
 // The host's input and display: how a click, a tap and a widget's state reach the game here.
 using System.Collections.Generic;
+using Torrotro.Coloring.Utils;
 using UnityEngine;
 
 public static class Host {
@@ -28,7 +29,7 @@ public static class Host {
 	public static IEnumerable<string> Describe(GameObject go) {
 		foreach (var label in go.GetComponents<UILabel>()) yield return "\"" + label.text + "\"";
 		foreach (var sprite in go.GetComponents<UISprite>())
-			yield return "[" + sprite.spriteName + (sprite.color == Color.white ? "" : " #" + Hex(sprite.color)) + "]";
+			yield return "[" + sprite.spriteName + (sprite.color == Color.white ? "" : " #" + ((Color32)sprite.color).GetHex()) + "]";
 		foreach (var filter in go.GetComponents<MeshFilter>())
 			if (filter.sharedMesh != null) yield return "{" + string.Join(" ", Runs(filter.sharedMesh.colors32)) + "}";
 		foreach (var texture in go.GetComponents<UITexture>()) if (texture.mainTexture != null) yield return "<" + texture.mainTexture.name + ">";
@@ -38,14 +39,12 @@ public static class Host {
 		foreach (var toggle in go.GetComponents<UIToggle>()) yield return toggle.value ? "(on)" : "(off)";
 	}
 
-	static string Hex(Color32 c) { return c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + c.a.ToString("X2"); }
-
 	/// <summary>A mesh's vertex colours in order, as runs: "FFFFFFFF*4 FF0000FF*4".</summary>
 	static IEnumerable<string> Runs(Color32[] colors) {
 		for (int i = 0; i < colors.Length;) {
 			int j = i;
 			while (j < colors.Length && colors[j].Equals(colors[i])) j++;
-			yield return Hex(colors[i]) + "*" + (j - i);
+			yield return colors[i].GetHex() + "*" + (j - i);
 			i = j;
 		}
 	}
