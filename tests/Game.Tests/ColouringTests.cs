@@ -65,13 +65,15 @@ public class ColouringTests {
 	[Fact]
 	public void HomeOpensTheExitDialogWhoseCancelClosesAndAcceptSavesAndReturns() {
 		using (var player = new Player()) {
-			var output = player.Play(Open, "tap 300 500", "click home", "show", "click cancel", "show", "click home", "click accept", "show", "quit");
+			var output = player.Play("click Package Ocean", "click btnBack", Open, "tap 300 500", "click home", "show", "click cancel", "show",
+				"click home", "click accept", "show", "quit");
 
 			var shows = output.Split("> show\n");
 			Assert.Contains("ExitGameWindowView", shows[1]);
 			Assert.DoesNotContain("ExitGameWindowView", shows[2]);
 			Assert.Contains("[scene] MenuLoading", shows[2]);
 			Assert.Contains("MainMenuView", shows[3]);
+			Assert.Contains("packageBorderSelected", string.Join("\n", Player.Node(shows[3].Split('\n'), "Package Starter")));
 			using (var save = JsonDocument.Parse(player.Prefs()["coloring.starter_1"])) {
 				var palette = save.RootElement.GetProperty("palette").EnumerateArray().Select(p => p.GetString()).ToArray();
 				var colors = save.RootElement.GetProperty("colors").EnumerateArray().Select(c => palette[c.GetInt32()]).ToArray();

@@ -64,13 +64,14 @@ public class MenuTests {
 			Assert.Contains("labelMessage \"Нет подключения к интернету\"", string.Join("\n", Player.Node(last, "InfoView")));
 			Assert.Matches(@"\{\S+ volume 0.56\}", string.Join("\n", Player.Node(last, "MusicPlayer")));
 
-			var again = player.Play("click ButtonSettings", "show", "quit");
+			var again = player.Play("click ButtonSettings", "show", "click buttonLanguageNext", "show", "quit");
 
 			Assert.Matches(@"\[audio\] play \S+ on MusicPlayer volume 0.56", again);
-			var reopened = string.Join("\n", Player.Node(Player.LastShow(again), "SettingsView"));
+			var reopened = string.Join("\n", Player.Node(Player.LastShow(again.Substring(0, again.IndexOf("> click buttonLanguageNext"))), "SettingsView"));
 			Assert.Contains("sliderMusic (0.56)", reopened);
 			Assert.Contains("sliderSound (0)", reopened);
 			Assert.Contains("\"РУССКИЙ\"", reopened);
+			Assert.Contains("labelLanguage \"English\"", string.Join("\n", Player.Node(Player.LastShow(again), "SettingsView")));
 		}
 	}
 

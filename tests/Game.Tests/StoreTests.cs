@@ -34,6 +34,7 @@ public class StoreTests {
 			Assert.Contains("labelPicturesCount \"Pictures: 3\"", preview);
 			Assert.Contains("<Ocean_3>", preview);
 			Assert.Contains("btnBuyCoins", preview);
+			Assert.DoesNotContain("btnBuyReal", preview);
 		}
 	}
 
@@ -49,7 +50,7 @@ public class StoreTests {
 
 			var store = Tree(player.Play("click ButtonShop", "show", "quit"), "StoreView");
 			Assert.DoesNotContain("labelCost", string.Join("\n", Player.Node(store.Split('\n'), "Package Ocean")));
-			Assert.Contains("labelCost \"400\"", string.Join("\n", Player.Node(store.Split('\n'), "Package Space")));
+			Assert.Contains("labelCost \"1300\"", string.Join("\n", Player.Node(store.Split('\n'), "Package Space")));
 			Assert.Equal("1200", player.Prefs()["soomla.balance.gold_coin"]);
 		}
 	}
@@ -57,16 +58,14 @@ public class StoreTests {
 	[Fact]
 	public void WithTooFewCoinsTheNoMoneyPopupLeadsToTheCoinShop() {
 		using (var player = new Player()) {
-			player.Play("quit");
-			player.SetPref("soomla.balance.gold_coin", 100);
-
-			var output = player.Play("click ButtonShop", "click Package Ocean", "click btnBuyCoins", "show", "click btnYes", "show", "quit");
+			var output = player.Play("click ButtonShop", "click Package Ocean", "click btnBuyCoins", "click btnBack", "click Package Space",
+				"click btnBuyCoins", "show", "click btnYes", "show", "quit");
 
 			var shows = output.Split("> show\n");
 			Assert.Contains("NoMoneyPopup(Clone)", shows[1]);
 			Assert.Contains("CoinShopView(Clone)", shows[2]);
 			Assert.DoesNotContain("NoMoneyPopup(Clone)", shows[2]);
-			Assert.Equal("100", player.Prefs()["soomla.balance.gold_coin"]);
+			Assert.Equal("1200", player.Prefs()["soomla.balance.gold_coin"]);
 		}
 	}
 
@@ -90,6 +89,7 @@ public class StoreTests {
 			var popup = Tree(output.Substring(0, output.IndexOf("> click BundleBuyPopup")), "BundleBuyPopup");
 			Assert.Contains("Ocean, Space.", popup);
 			Assert.Contains("labelCostCoins \"500\"", popup);
+			Assert.DoesNotContain("btnBuyReal", popup);
 			Assert.Contains("Coins \"1000\"", Tree(output, "MainMenuView"));
 			var prefs = player.Prefs();
 			Assert.Equal("1", prefs["soomla.balance.ocean"]);

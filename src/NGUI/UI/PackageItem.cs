@@ -184,8 +184,10 @@ namespace NGUI.UI
             if (_onPackagesClickCallback != null)
             {
                 _onPackagesClickCallback(pictureSet);
-                // Records the opened package so a rebuilt main menu reselects it.
-                DLC.Content.MainMenuOpenPackage = pictureSet.Alias;
+                // Records an opened package so a rebuilt main menu reselects it; a set that is
+                // not owned only goes to its preview.
+                if (pictureSet.IsAvailable)
+                    DLC.Content.MainMenuOpenPackage = pictureSet.Alias;
             }
         }
 

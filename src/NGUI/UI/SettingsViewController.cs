@@ -42,6 +42,7 @@ namespace NGUI.UI
 
 			SmartCultureInfo currentInfo = LanguageManager.Instance.CurrentlyLoadedCulture;
 			_view.labelLanguage.text = currentInfo.nativeName.ToUpper();
+			_currentLang = Array.IndexOf(_langList, currentInfo.languageCode);
 		}
 
 		/// <summary>
@@ -102,9 +103,8 @@ namespace NGUI.UI
 
 		void OnLanguageClickNext(GameObject sender)
 		{
-			// _currentLang starts at 0 whatever language is loaded, so the first click picks from
-			// the list, not from the current language. Next walks down and wraps from 0 to 4, the
-			// last of five entries.
+			// _currentLang starts at the loaded language. Next walks down and wraps from 0 to 4,
+			// the last of five entries.
 			if (_currentLang >= 1)
 				_currentLang = _currentLang - 1;
 			else
