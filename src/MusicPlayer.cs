@@ -300,15 +300,17 @@ public class MusicPlayer: MonoBehaviour
     private void AddTrackToPlayer(SoundTrackInfo trackInfo)
     {
         // A track with the same Filename replaces the entry in place. A new one is added in id
-        // order, which can shift list indices, CurrentSong included.
+        // order, and CurrentSong follows the track it pointed at.
         bool flag = this._adultPlayer.Exists((SoundTrackInfo item) => item.Filename == trackInfo.Filename);
         if (flag) {
             int index = this._adultPlayer.FindIndex((SoundTrackInfo item) => item.Filename == trackInfo.Filename);
             this._adultPlayer[index] = trackInfo;
         }
         else {
+            SoundTrackInfo current = MusicPlayer.CurrentSong < this._adultPlayer.Count ? this._adultPlayer[MusicPlayer.CurrentSong] : null;
             this._adultPlayer.Add(trackInfo);
             this.SortPlayerList();
+            if (current != null) MusicPlayer.CurrentSong = this._adultPlayer.IndexOf(current);
         }
     }
 

@@ -16,6 +16,7 @@ public static class Program {
 		Scenes.Register();
 		Scenes.InstallProject();
 		EngineLoop.BusyChecks.Add(() => DG.Tweening.DOTween.TotalPlayingTweens() > 0);
+		Settle();
 		SceneManager.LoadNow("Boot");
 		Settle();
 		string line;

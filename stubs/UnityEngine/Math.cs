@@ -195,9 +195,9 @@ namespace UnityEngine {
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
 	}
 
-	/// <summary>Seeded once, so runs repeat.</summary>
+	/// <summary>Seeded anew at each launch, as in Unity.</summary>
 	public static class Random {
-		static System.Random rng = new System.Random(1);
+		static System.Random rng = new System.Random();
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float value { get { return (float)rng.NextDouble(); } }

@@ -21,6 +21,12 @@ public class DailyRewardTests {
 		return countdown.Split(':').Aggregate(0, (total, part) => total * 60 + int.Parse(part));
 	}
 
+	/// <summary>The coins each chest of the reward window shows, from Chest 1 to Chest 3.</summary>
+	static int[] Labels(string[] window) {
+		return new[] { "Chest 1", "Chest 2", "Chest 3" }
+			.Select(chest => int.Parse(Regex.Match(string.Join("\n", Player.Node(window, chest)), "_label \"(\\d+)\"").Groups[1].Value)).ToArray();
+	}
+
 	static void DueIn(Player player, int seconds) {
 		player.SetPref(Next, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + seconds);
 	}
@@ -34,6 +40,7 @@ public class DailyRewardTests {
 			var second = Seconds(Countdown(output));
 			Assert.InRange(first, 4 * 3600 - 30, 4 * 3600);
 			Assert.InRange(first - second, 9, 11);
+			Assert.InRange(long.Parse(player.Prefs()[Next]) - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 4 * 3600 - 60, 4 * 3600);
 		}
 	}
 
@@ -63,14 +70,26 @@ public class DailyRewardTests {
 				var output = player.Play("wait 12", "show", "click PackageDailyReward(Clone)", "click Chest 2", "wait 3", "show", "quit");
 
 				Assert.Equal("Open!", Countdown(output.Substring(0, output.IndexOf("> click PackageDailyReward"))));
-				var window = Player.LastShow(output);
-				var labels = new[] { "Chest 1", "Chest 2", "Chest 3" }
-					.Select(chest => int.Parse(Regex.Match(string.Join("\n", Player.Node(window, chest)), "_label \"(\\d+)\"").Groups[1].Value)).ToArray();
+				var labels = Labels(Player.LastShow(output));
 				Assert.Equal(coins + labels[1], int.Parse(player.Prefs()["soomla.balance.gold_coin"]));
 				Assert.Equal(day == 1 ? new[] { 10, 20, 50 } : new[] { 20, 40, 100 }, labels.OrderBy(l => l));
 				Assert.InRange(Seconds(Countdown(output)), 24 * 3600 - 30, 24 * 3600 + 30);
 				Assert.Equal(day.ToString(), player.Prefs()["coloring.Rewards.Day"]);
 			}
+		}
+	}
+
+	[Fact]
+	public void EveryStartDrawsTheChestsAnew() {
+		using (var player = new Player()) {
+			player.Play("wait 2", "quit");
+			var draws = Enumerable.Range(0, 8).Select(run => {
+				DueIn(player, -1);
+				var labels = Labels(Player.LastShow(player.Play("click PackageDailyReward(Clone)", "click Chest 2", "wait 3", "show", "quit")));
+				return string.Join(" ", labels.Select(label => labels.Count(other => other < label)));
+			}).ToArray();
+
+			Assert.True(draws.Distinct().Count() > 1, string.Join(", ", draws));
 		}
 	}
 }
@@ -120,8 +139,8 @@ public class MusicTests {
 		using (var player = new Player()) {
 			var output = player.Play("wait 61", "wait 61", "quit");
 
-			Assert.StartsWith("[audio] play 3-compressed", output.Split('\n').First(l => l.StartsWith("[audio]")));
-			Assert.Contains("[audio] play track1 on MusicPlayer", output);
+			var played = output.Split('\n').Where(l => l.StartsWith("[audio] play")).Select(l => l.Split(' ')[2]);
+			Assert.Equal(new[] { "3-compressed", "track1", "3-compressed" }, played);
 			Assert.Equal(3336, new FileInfo(Path.Combine(player.Data, "track1.mp3")).Length);
 		}
 	}
