@@ -70,7 +70,7 @@ public static class Program {
 			case "quit":
 				return false;
 			default:
-				Console.Out.WriteLine("commands: show, click NAME [AT], tap X Y, key NAME, wait S, offline, online, quit");
+				Console.Out.WriteLine("commands: show, click NAME[#N] [AT], tap X Y, key NAME, wait S, offline, online, quit");
 				return true;
 		}
 	}
@@ -84,15 +84,19 @@ public static class Program {
 		}
 	}
 
-	/// <summary>The first active object of that name, or at that path (A/B).</summary>
+	/// <summary>The first active object of that name, or at that path (A/B); NAME#N takes the Nth, from 1.</summary>
 	static GameObject Find(string path) {
+		var hash = path.LastIndexOf('#');
+		int nth;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+		else nth = 1;
 		var names = path.Split('/');
 		foreach (var t in EngineLoop.SceneRoots().Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<Transform>(false))) {
 			var node = t;
 			var match = true;
 			for (int i = names.Length - 1; i >= 0 && match; i--, node = node?.parent)
 				match = node != null && node.gameObject.name == names[i];
-			if (match) return t.gameObject;
+			if (match && --nth == 0) return t.gameObject;
 		}
 		return null;
 	}

@@ -13,12 +13,12 @@ public class ColouringTests {
 	[Fact]
 	public void ClickingAPictureOpensItWhiteAndPutsItInProgress() {
 		using (var player = new Player()) {
-			var output = player.Play(Open, "show", "quit");
+			var output = player.Play(Open + "#3", "show", "quit");
 
 			Assert.Contains("[scene] GameLoading", output);
 			Assert.Contains("[scene] Game", output);
-			Assert.Equal("Picture {" + White + "*16}", Picture(output));
-			Assert.Contains("\"Starter\"", player.Prefs()["ColoringTorrotro.PicturesInProgress"]);
+			Assert.Equal("Picture {" + White + "*64}", Picture(output));
+			Assert.Contains("{\"Alias\":\"Starter\",\"Index\":2}", player.Prefs()["ColoringTorrotro.PicturesInProgress"]);
 		}
 	}
 
