@@ -31,6 +31,7 @@ public class BannerLayout
 		foreach (Transform child in uiSection.itemsList) {
 			UnityEngine.Object.Destroy (child.gameObject);
 		}
+		bannersList.Clear ();
 		CreateBannerHorizontalLayout (uiSection, section);
 		uiSection.ContentType = section.ContentType;
 		uiSection.ShowInFilter = section.AlwaysShowInFilter;
@@ -127,7 +128,7 @@ public class BannerLayout
 
 	GameObject AddBannerContainer (GameObject parent,int containerWidth, int bannersLentgh)
 	{
-		GameObject item = NGUITools.AddChild (parent, new GameObject ());
+		GameObject item = NGUITools.AddChild (parent);
 		item.name = "bannerLayout";
 		UIWidget widget = item.AddComponent<UIWidget> ();
 		widget.width =  containerWidth+ 20 *bannersLentgh;

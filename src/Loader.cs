@@ -63,7 +63,7 @@ public class Loader : MonoBehaviour {
 			bar.transform.localPosition = new Vector3( x + ( progress * width % width ), 0.0f, 0.0f);
 		}
 
-		if (!flag) {
+		if (flag) {
 			flag = true;
 			Destroy (gameObject);
 		}

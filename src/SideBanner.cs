@@ -49,11 +49,9 @@ public class SideBanner : MonoBehaviour {
 			if (AdvertiseStatic.IsNoAds) {
 				if (AdvertiseStatic.IsNoInternet)
 					AdvertiseStatic.HideBanner(BannerType.Side);
-				else {
-					builtInBanner.gameObject.SetActive(false );
-					bannerWidth = 0;
-					ResizeHandler();
-				}
+				builtInBanner.gameObject.SetActive(false );
+				bannerWidth = 0;
+				ResizeHandler();
 				yield break;
 			}
 		}

@@ -22,9 +22,11 @@ public class StoreTests {
 	[Fact]
 	public void ShopOpensTheStoreWithItsSectionsAndASetNotOwnedOpensItsPreview() {
 		using (var player = new Player()) {
-			var output = player.Play("click ButtonShop", "show", "click Package Ocean", "wait 1", "show", "quit");
+			var output = player.Play("click ButtonShop", "show", "click Package Ocean", "wait 8", "show", "quit");
 
 			var store = Tree(output.Substring(0, output.IndexOf("> click Package Ocean")), "StoreView");
+			Assert.Matches("Loader\\(Clone\\)\n    label \"[^\"]+\"", output.Substring(0, output.IndexOf("> click Package Ocean")));
+			Assert.DoesNotContain("Loader(Clone)", string.Join("\n", Player.LastShow(output)));
 			Assert.Contains("Banner all_sets", store);
 			Assert.Contains("cost \"500\"", store);
 			Assert.Contains("sectionName \"PICTURE SETS\"", store);

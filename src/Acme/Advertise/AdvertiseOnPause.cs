@@ -23,9 +23,8 @@ namespace Acme.Advertise
    
             private void OnApplicationPause(bool pauseStatus)
             {
-                // A previous value of 0 blocks the ad. Awake sets it from timeSinceLevelLoad,
-                // which can be 0 at the start of a level.
-                if (!pauseStatus && previous != 0 && Time.timeSinceLevelLoad - previous > period)
+                // Awake sets previous from timeSinceLevelLoad, which can be 0 at the start of a level.
+                if (!pauseStatus && Time.timeSinceLevelLoad - previous > period)
                 {
                     if (skipWhenActive != null)
                     {

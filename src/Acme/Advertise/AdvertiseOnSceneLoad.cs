@@ -20,6 +20,11 @@ public class AdvertiseOnSceneLoad : MonoBehaviour
                 SceneManager.sceneLoaded += this.OnSceneWasLoaded;
             }
    
+            private void OnDestroy()
+            {
+                SceneManager.sceneLoaded -= this.OnSceneWasLoaded;
+            }
+   
             private void OnSceneWasLoaded(Scene scene, LoadSceneMode mode)
             {
                 // Every scene load raises this handler, but only targetScene is counted.

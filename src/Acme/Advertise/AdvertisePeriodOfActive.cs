@@ -29,7 +29,7 @@ public sealed class AdvertisePeriodOfActive : MonoBehaviour
                     {
                         // The first active object ends the loop, so several active objects still
                         // count as one tick.
-                        if (game_object.activeInHierarchy)
+                        if (game_object != null && game_object.activeInHierarchy)
                         {
                             count++;
                             // With showAt 5 and a 20 s timer, the first ad comes after about 100 s

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Zenject;
 
 namespace Acme.Advertise
 {
@@ -15,6 +16,7 @@ public sealed class AdvertiseQuit : MonoBehaviour
    
             private float previous;
    
+            [Inject]
             private INoAdsStatus noAdsStatus;
    
             [SerializeField]

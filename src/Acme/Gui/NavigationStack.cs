@@ -18,10 +18,9 @@ namespace Acme.Gui
 		[Inject]
 		public NavigationStack(NavigationSignal.SetRoot setRoot, NavigationSignal.OnBack onBack)
 		{
-			// The back signal is subscribed here and again in Initialize, so Pop can run twice per
-			// back event.
+			// The back signal is subscribed in Initialize and released in Dispose.
 			setRoot.Listen(SetRoot);
-			onBack.Listen(Pop);
+			this.onBack = onBack;
 		}
 
 		private void SetRoot(IWindowController controller)

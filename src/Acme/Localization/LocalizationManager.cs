@@ -14,10 +14,11 @@ namespace Acme.Localization
 		public LocalizationManager(ILocalizationInternal localizationInternal)
 		{
 			this.localizationInternal = localizationInternal;
+			OnLanguageChanged = localizationInternal.OnLanguageChanged;
 		}
 		
 		/// <summary>
-		/// Never assigned here, so it stays null.
+		/// The internal provider's signal.
 		/// </summary>
 		public LocalizationSignal.OnLanguageChanged OnLanguageChanged { get; private set; }
 		

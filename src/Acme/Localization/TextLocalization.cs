@@ -56,6 +56,11 @@ namespace Acme.Localization
 			localization.OnLanguageChanged.Unlisten(OnLanguageChanged);
 		}
 
+		private void OnDestroy()
+		{
+			Dispose();
+		}
+
 		public void Listen(Action<string> listener)
 		{
 			this.listener = listener;

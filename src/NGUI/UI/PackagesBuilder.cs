@@ -351,15 +351,15 @@ namespace NGUI.UI
 
             }
             
-            // This loop removes the first child each time and runs until the holder is empty. Each
-            // child is taken to carry a PackageItem.
+            // This loop removes the first child each time and runs until the holder is empty. Only
+            // a child that carries a PackageItem is disposed.
             while (packagesHolder.transform.childCount > 0)
             {
                 PackageItem package = packagesHolder.transform.GetChild(0).GetComponent<PackageItem>();
 
-                package.Dispose();
+                if (package != null) package.Dispose();
 
-                Destroy(packagesHolder.transform.GetChild(0));
+                NGUITools.Destroy(packagesHolder.transform.GetChild(0));
             }
             
             // Unsubscribes and resets the state directly, so the builder can be initialised again.

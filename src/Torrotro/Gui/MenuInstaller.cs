@@ -42,7 +42,7 @@ namespace Torrotro.Gui
             // Only the navigation stack receives MenuController as its window controller, so the
             // menu is its root.
             Container.Bind<IWindowController>().To<MenuController>().AsSingle().WhenInjectedInto<NavigationStack>();
-            Container.Bind<NavigationStack>().To<NavigationStack>().AsSingle();
+            Container.BindAllInterfacesAndSelf<NavigationStack>().To<NavigationStack>().AsSingle();
             Container.Bind<WindowManager>().To<WindowManager>().AsSingle();
 		}
 

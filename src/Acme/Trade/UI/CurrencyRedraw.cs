@@ -13,6 +13,7 @@ namespace Acme.Trade.UI
         private float balance;
         private ILabel label;
         private TradeSignal.UpdateCurrency currencyUpdate;
+        private Tween tween;
 
         [SerializeField] 
         private string format = "{0}";
@@ -40,8 +41,9 @@ namespace Acme.Trade.UI
         private void Refresh(int value)
         {
             // The duration grows with the change: going from 0 to 5000 at 2500 per second takes
-            // 0.5 + 2 = 2.5 seconds.
-            DOVirtual.Float(balance, value, 0.5f + Mathf.Abs(balance - value) / perSecond, Redraw).SetEase(Ease.OutSine);
+            // 0.5 + 2 = 2.5 seconds. A tween still running is killed, so only the newest one draws.
+            if (tween != null) tween.Kill();
+            tween = DOVirtual.Float(balance, value, 0.5f + Mathf.Abs(balance - value) / perSecond, Redraw).SetEase(Ease.OutSine);
         }
         
         public void Redraw(float value)

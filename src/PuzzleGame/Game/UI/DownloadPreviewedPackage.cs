@@ -170,6 +170,8 @@ namespace PuzzleGame.Game.UI
 
 		private void OnDestroy()
 		{
+			if (currentTask != null && !downloaded)
+				MonoSingleton<MonoDownloader>.Instance.StopDownload (currentTask);
 			currentTask = null;
 			StopAllCoroutines ();
 		}

@@ -17,7 +17,7 @@ namespace PuzzleGame.Game.UI
 
 		#region Delegates
 		/// <summary>
-		/// Set to null in OnDestroy, and therefore also by every ClearBuilder call.
+		/// Set to null in OnDestroy.
 		/// </summary>
 		public static Action OnPreviewBuilded;
 		#endregion
@@ -141,8 +141,7 @@ namespace PuzzleGame.Game.UI
 		}
 
 		/// <summary>
-		/// Also calls OnDestroy, which removes the cover subscription and the build listeners;
-		/// later rebuilds get no cover updates until Init runs again.
+		/// Keeps the cover subscription and the build listeners for the next build.
 		/// </summary>
 		public void ClearBuilder ()
 		{
@@ -152,14 +151,14 @@ namespace PuzzleGame.Game.UI
 			while (previewPagesHolder.transform.childCount > 0)
 			{
 				// Each child must carry a PreviewPackageItem, otherwise Dispose throws on null.
-				var page = previewPagesHolder.transform.GetChild (0).GetComponent<PreviewPackageItem> ();
+				var child = previewPagesHolder.transform.GetChild (0);
+				var page = child.GetComponent<PreviewPackageItem> ();
 				page.Dispose ();
-				NGUITools.Destroy (previewPagesHolder.transform.GetChild (0));
+				NGUITools.Destroy (child);
 				page = null;
 			}
 
 			buildedPages.Clear ();
-			OnDestroy ();
 		}
 
 		private void OnDestroy ()

@@ -107,8 +107,8 @@ namespace PuzzleGame.Game.UI
 				// Compares the cost with the coin balance; a cost equal to the balance is enough.
 				if (pictureSet.TradingItem.Cost <= DLC.Purchases.GameStoreAssets.GetMoneyBalance ())
 				{
-					// Subscribed on every click, so repeated clicks add the handler more than
-					// once.
+					// Removed before it is added, so repeated clicks keep one handler.
+					DLC.Purchases.StoreEventHandler.OnItemPurchased -= onPackagePurchased;
 					DLC.Purchases.StoreEventHandler.OnItemPurchased += onPackagePurchased;
 					Soomla.Store.StoreInventory.BuyItem (productId);
 				}
@@ -129,6 +129,7 @@ namespace PuzzleGame.Game.UI
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
 				var productId = pictureSet.ProductId;
+				DLC.Purchases.StoreEventHandler.OnItemPurchased -= onPackagePurchased;
 				DLC.Purchases.StoreEventHandler.OnItemPurchased += onPackagePurchased;
 				DLC.Purchases.StoreEventHandler.StartPurchase (productId);
 			}

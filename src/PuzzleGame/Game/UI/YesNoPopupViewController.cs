@@ -44,10 +44,14 @@ namespace PuzzleGame.Game.UI
             UIEventListener.Get(this.yesNoView.btnYes).onClick = null;
             UIEventListener.Get(this.yesNoView.btnNo).onClick = null;
             UIEventListener.Get(this.yesNoView.overlay).onClick = null;
-            // Callbacks are dropped on every hide, including when something is pushed over this
-            // popup. They are not restored if it shows again.
+        }
+
+        public override void Unload()
+        {
+            // Callbacks are dropped when the popup is unloaded; a hide keeps them for the next show.
             this.OnYesClick = null;
             this.OnNoClick = null;
+            base.Unload();
         }
 
         private void onBtnYesClick(GameObject sender)
