@@ -403,13 +403,14 @@ public class MusicPlayer: MonoBehaviour
                     catch (Exception ex) {
                         Debug.Log("private IEnumerator _loadLocal (int index, bool needToPlay) " + index + " " + needToPlay + " " + ex);
                         // On a failed decode, or a failed or incomplete read below, the player
-                        // moves to the adjacent loaded track in the current direction.
-                        PlayPreviousOrNextTrack();
+                        // moves to the adjacent loaded track in the current direction, if that is
+                        // another track.
+                        if (getNextPlayerPosition() != index) PlayPreviousOrNextTrack();
                         yield break;
                     }
                     yield break;
                 }
-                this.PlayPreviousOrNextTrack();
+                if (this.getNextPlayerPosition() != index) this.PlayPreviousOrNextTrack();
             }
         }
     }
@@ -457,9 +458,8 @@ public class MusicPlayer: MonoBehaviour
             int index = -1;
             Soundtrack track = new Soundtrack();
             foreach (KeyValuePair<string, Soundtrack> current in Content.Tracks) {
-                // The track is found by checking whether the destination path contains its
-                // FileName; the first match in dictionary order wins.
-                if (task.To.Contains(current.Value.FileName)) {
+                // The track is the one whose local path, as _load builds it, is the destination.
+                if (task.To == FileUtils.CombinePath(Application.persistentDataPath, new string[] { current.Value.FileName })) {
                     index = int.Parse(current.Key);
                     track = current.Value;
                     break;

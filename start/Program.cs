@@ -67,10 +67,14 @@ public static class Program {
 			case "online":
 				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 				return true;
+			case "pause":
+			case "resume":
+				EngineLoop.Broadcast("OnApplicationPause", parts[0] == "pause");
+				return true;
 			case "quit":
 				return false;
 			default:
-				Console.Out.WriteLine("commands: show, click NAME[#N] [AT], tap X Y, key NAME, wait S, offline, online, quit");
+				Console.Out.WriteLine("commands: show, click NAME[#N] [AT], tap X Y, key NAME, wait S, offline, online, pause, resume, quit");
 				return true;
 		}
 	}

@@ -46,6 +46,14 @@ namespace Coloring
             return true;
         }
 
+        private void OnDestroy()
+        {
+            UICamera.onDragStart = null;
+            UICamera.onDragEnd = null;
+            UICamera.onDrag = null;
+            UICamera.onClick = null;
+        }
+
         private void OnDragStart(GameObject under)
         {
             if (!Hit(under))
@@ -67,7 +75,7 @@ namespace Coloring
             // Drag ticks without the primary button held are ignored.
             if (!Input.GetMouseButton(0))
                 return;
-            if (!Hit(under))
+            if (!_dragging || !Hit(under))
                 return;
             // Sends the screen movement since the last tick, then stores the current position as
             // the new reference.

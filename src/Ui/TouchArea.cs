@@ -122,7 +122,10 @@ namespace Ui
             {
                 if (hit)
                 {
-                    previous = Input.mousePosition;
+                    if (sendDelta)
+                        previous = Input.mousePosition;
+                    else
+                        previous = position;
                     drag = false;
                     distance = 0;
                     if (onPress != null)

@@ -99,8 +99,10 @@ namespace Utils
         {
             // Requires a Java class named "<bundle id>.CrashReportHandler" with a static
             // SendCrash(String, String).
-            AndroidJavaClass jc = new AndroidJavaClass(Application.bundleIdentifier + ".CrashReportHandler");
-            jc.CallStatic("SendCrash", message, stackTrace);
+            using (AndroidJavaClass jc = new AndroidJavaClass(Application.bundleIdentifier + ".CrashReportHandler"))
+            {
+                jc.CallStatic("SendCrash", message, stackTrace);
+            }
         }
     }
 

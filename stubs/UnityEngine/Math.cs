@@ -115,6 +115,17 @@ namespace UnityEngine {
 		public static Color grey { get { return gray; } }
 		public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(a, b, t); }
 		public static Color LerpUnclamped(Color a, Color b, float t) { return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
+		public static Color HSVToRGB(float H, float S, float V) {
+			float h = (H - Mathf.Floor(H)) * 6f, f = h - (int)h, p = V * (1 - S), q = V * (1 - S * f), t = V * (1 - S * (1 - f));
+			switch ((int)h % 6) {
+				case 0: return new Color(V, t, p);
+				case 1: return new Color(q, V, p);
+				case 2: return new Color(p, V, t);
+				case 3: return new Color(p, q, V);
+				case 4: return new Color(t, p, V);
+				default: return new Color(V, p, q);
+			}
+		}
 		public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
 		public static Color operator *(Color c, Color d) { return new Color(c.r * d.r, c.g * d.g, c.b * d.b, c.a * d.a); }
 		public static Color operator +(Color c, Color d) { return new Color(c.r + d.r, c.g + d.g, c.b + d.b, c.a + d.a); }

@@ -48,6 +48,7 @@ public class ColoringTests {
 			Assert.Equal(0, controller.GetIndex(new Vector2(100, 100)));
 			Assert.Equal(1, controller.GetIndex(new Vector2(900, 100)));
 			Assert.Equal(3, controller.GetIndex(new Vector2(900, 900)));
+			Assert.Equal(0, controller.GetIndex(new Vector2(100, 511.5f)));
 			Assert.Equal(-1, controller.GetIndex(new Vector2(-5, 100)));
 			Assert.Equal(0f, controller.Progress);
 
@@ -59,6 +60,55 @@ public class ColoringTests {
 			Assert.Equal(0.25f, controller.Progress);
 			Assert.Equal(new Color32(255, 0, 0, 255), controller.GetColor(new Vector2(900, 100)));
 		}
+	}
+
+	[Fact]
+	public void TheMeshExperimentColoursRegionsFromARandomPalette() {
+		var picture = new GameObject("experiment", typeof(MeshFilter));
+		var experiment = picture.AddComponent<MeshExperiment>();
+		Prefabs.Set(experiment, "asset", Pictures.Packed(2));
+		Prefabs.Set(experiment, "randomColor", true);
+		EngineLoop.Frame();
+		var colors = picture.GetComponent<MeshFilter>().sharedMesh.colors32;
+		Object.DestroyImmediate(picture);
+
+		Assert.Contains(colors, c => c.r != 255 || c.g != 255 || c.b != 255);
+	}
+
+	[Fact]
+	public void ZoomingBackStartsFromTheZoomTheCameraShows() {
+		var camera = new GameObject("camera").AddComponent<Camera>();
+		var picture = new GameObject("picture");
+		var controls = picture.AddComponent<EngineControls>();
+		Prefabs.Set(controls, "_camera", camera);
+		camera.orthographicSize = 256;
+
+		controls.Set(controls.Get());
+		Object.DestroyImmediate(picture);
+		Object.DestroyImmediate(camera.gameObject);
+
+		Assert.Equal(256f, camera.orthographicSize);
+	}
+
+	[Fact]
+	public void ATouchAreaWithoutDeltasTurnsAPressAndReleaseIntoAClick() {
+		var eye = new GameObject("Main Camera") { tag = "MainCamera" };
+		eye.transform.position = new Vector3(0, 0, -10);
+		eye.AddComponent<Camera>().orthographicSize = 960;
+		var area = new GameObject("area", typeof(BoxCollider)).AddComponent<Ui.TouchArea>();
+		area.GetComponent<BoxCollider>().size = new Vector3(200, 200, 1);
+		area.sendDelta = false;
+		var clicks = 0;
+		area.onClick = at => clicks++;
+
+		Input.SetPointer(new Vector2(540, 960), TouchPhase.Began);
+		EngineLoop.Frame();
+		Input.SetPointer(new Vector2(540, 960), TouchPhase.Ended);
+		EngineLoop.Frame();
+		Object.DestroyImmediate(area.gameObject);
+		Object.DestroyImmediate(eye);
+
+		Assert.Equal(1, clicks);
 	}
 }
 

@@ -63,6 +63,15 @@ public class ColouringTests {
 	}
 
 	[Fact]
+	public void SendingTheAppToTheBackgroundSavesThePicture() {
+		using (var player = new Player()) {
+			player.Play(Open, "tap 300 500", "pause", "quit");
+
+			Assert.Contains(Green, player.Prefs()["coloring.starter_1"]);
+		}
+	}
+
+	[Fact]
 	public void HomeOpensTheExitDialogWhoseCancelClosesAndAcceptSavesAndReturns() {
 		using (var player = new Player()) {
 			var output = player.Play("click Package Ocean", "click btnBack", Open, "tap 300 500", "click home", "show", "click cancel", "show",

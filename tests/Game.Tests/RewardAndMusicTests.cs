@@ -112,6 +112,12 @@ public class DailyRewardRulesTests {
 	}
 
 	[Fact]
+	public void TheTimeUtilitiesCountSecondsAndMilliseconds() {
+		Assert.InRange(TimeUtil.getSeconds() - DateTime.Now.Ticks / 10000000, -1, 0);
+		Assert.InRange(TimeUtil.getMilliseconds() - DateTime.Now.Ticks / 10000, -1000, 0);
+	}
+
+	[Fact]
 	public void TheDrawComesFromTheDayOfTheStreakWhichResetsAfterAGap() {
 		InProcess.Use();
 		UnityEngine.PlayerPrefs.DeleteKey("coloring.Rewards.Day");

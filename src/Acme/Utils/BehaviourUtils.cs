@@ -24,11 +24,11 @@ namespace Acme.Utils
             var result = GameObject.FindObjectOfType<T>();
             if (result == null)
             {
-                var gameObject = new GameObject();
+                var gameObject = string.IsNullOrEmpty(name) ? new GameObject() : new GameObject(name);
                 gameObject.transform.SetParent(root);
                 return gameObject.AddComponent<T>();
             }
-            // The name is applied only to an existing instance, not to a newly created one.
+            // An existing instance is renamed too.
             if (!string.IsNullOrEmpty(name))
             {
                 result.gameObject.name = name;

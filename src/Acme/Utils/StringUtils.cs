@@ -17,7 +17,7 @@ namespace Acme.Utils
             StringBuilder stringBuilder = new StringBuilder();
             for (int i = 0; i < length; i++)
             {
-                stringBuilder.Append(ALPHABET[UnityEngine.Random.Range(0, ALPHABET.Length - 1)]);
+                stringBuilder.Append(ALPHABET[UnityEngine.Random.Range(0, ALPHABET.Length)]);
             }
             return stringBuilder.ToString();
         }

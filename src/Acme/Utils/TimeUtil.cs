@@ -7,7 +7,7 @@ namespace Acme.Utils {
 	public class TimeUtil {
 
 		public static long getSeconds () {
-			return DateTime.Now.Ticks / 1000000L;
+			return DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 		}
 
 		private static DateTime JanFirst1970 = new DateTime(1970,1,1);
@@ -20,7 +20,7 @@ namespace Acme.Utils {
 		}
 
 		public static long getMilliseconds () {
-			return DateTime.Now.Ticks / 1000L;
+			return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace Acme.Utils {
 			
 			yield return http;
 			if (http.isDone) {
-				if (!string.IsNullOrEmpty(http.text) || string.IsNullOrEmpty(http.error)) {
+				if (!string.IsNullOrEmpty(http.text) && string.IsNullOrEmpty(http.error)) {
 					int res = 0;
 					// TryParse leaves res at 0 when the text is not an integer, so the callback
 					// then gets 0.

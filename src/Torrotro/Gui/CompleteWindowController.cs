@@ -131,6 +131,7 @@ namespace Torrotro.Gui
                 signals.PickUpClick.Unlisten(PickUp);
                 signals.CancelClick.Unlisten(Cancel);
                 signals.VideoClick.Unlisten(Video);
+                advertise.OnReward.Unlisten(OnVideoReward);
             }
         }
     }

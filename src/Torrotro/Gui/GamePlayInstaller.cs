@@ -67,9 +67,8 @@ namespace Torrotro.Gui
 			Container.Bind<IInitializable>().To<PaletteController>().AsSingle();
 			Container.Bind<IDisposable>().To<PaletteController>().AsSingle();
 			Container.Bind<PaletteController>().To<PaletteController>().AsSingle();
-			// Without AsSingle this interface binding creates its own instance, apart from the
-			// injected OptionPanelController.
-			Container.Bind<IInitializable>().To<OptionPanelController>();
+			Container.Bind<IInitializable>().To<OptionPanelController>().AsSingle();
+			Container.Bind<IDisposable>().To<OptionPanelController>().AsSingle();
 			// NonLazy creates the controller at startup even if nothing injects it.
 			Container.Bind<OptionPanelController>().To<OptionPanelController>().AsSingle().NonLazy();
 			Container.Bind<IInitializable>().To<ExitGameController>().AsSingle();

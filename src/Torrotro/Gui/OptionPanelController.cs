@@ -10,7 +10,7 @@ namespace Torrotro.Gui
     /// Drives the colouring tool panel: undo, pipette, colour fill, no-ads and the completion
     /// button.
     /// </summary>
-    public class OptionPanelController : IInitializable
+    public class OptionPanelController : IInitializable, IDisposable
     {
         private OptionPanelView _view;
         private readonly INoAdsMarket _noAdsMarket;

@@ -33,12 +33,11 @@ namespace Torrotro.Gui
 
 		private void Listener()
 		{
-			callback.Invoke(identifier);
+			if (callback != null) callback.Invoke(identifier);
 		}
 
 		/// <summary>
-		/// Only clears the callback; the click listener stays, and a click afterwards invokes a
-		/// null callback.
+		/// Only clears the callback; the click listener stays, and a click afterwards does nothing.
 		/// </summary>
 		public void Unlisten()
 		{

@@ -193,6 +193,7 @@ namespace Torrotro.Coloring.Assets {
 					if (Random.Range(0f, 1f) > 0.5f) {
 						palleteCornerDegree += 0.5f;
 					}
+					pallete.Add(Color.HSVToRGB(palleteCornerDegree % 1f, 1f, 1f));
 				}
 			} else {
 				pallete.Add(Color.white);

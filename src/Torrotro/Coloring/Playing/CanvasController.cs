@@ -102,7 +102,7 @@ namespace Torrotro.Coloring.Playing
 				return -1;
 
 			// Row-major lookup with one row per MaskSize pixels, so (10, 2) reads pixel 2058.
-			var color = _mask[(int)(position.x + position.y * _canvas.Rect.width)];
+			var color = _mask[(int)position.x + (int)position.y * (int)_canvas.Rect.width];
 
 			// Blue 255 means no region; the ids from Mask keep blue at 0 while there are fewer
 			// than 65536 regions.

@@ -113,9 +113,9 @@ namespace Torrotro.Coloring.Playing
 
         public float Get()
         {
-            // Normalises the orthographic size into 0..1 between _min and _max, used as the start
-            // value when Do tweens back to 1.
-            return Mathf.Abs(_camera.orthographicSize - _min) / (_max - _min);
+            // The zoom that Set maps to the current orthographic size, used as the start value
+            // when Do tweens back to 1.
+            return _camera.orthographicSize / (_imageWidth * 0.5f);
         }
 
         /// <summary>

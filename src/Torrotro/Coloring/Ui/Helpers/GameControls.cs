@@ -57,12 +57,12 @@ namespace Torrotro.Coloring.Ui.Helpers
         }
 
         /// <summary>
-        /// Unity passes true when pausing, so this save runs on resume rather than on pause; it is
-        /// skipped until autosave has started.
+        /// Unity passes true when pausing, so this save runs on pause; it is skipped until autosave
+        /// has started.
         /// </summary>
         private void OnApplicationPause(bool hasFocus)
         {
-            if (_gameIsWorking && !hasFocus)
+            if (_gameIsWorking && hasFocus)
                 _save.Save(false);
         }
 
