@@ -70,6 +70,7 @@ namespace PuzzleGame . Game . UI {
         }
 
         private void ForEachPackageHolder ( ) {
+            packages . Clear ();
             foreach ( Transform child in packageSectionsHolder . transform ) {
                 // Only children carrying a SectionBehaviour are removed, so other objects under
                 // the table survive a rebuild.
@@ -162,8 +163,7 @@ namespace PuzzleGame . Game . UI {
                 PrefabsManager . LoadPrefab ( PrefabsManager . PREFABS_FEATURES . STORE_PACKAGE_ITEM )
             );
             var packageBehavior   = packageAssetsObj . GetComponent < PackageBehavior > ();
-            // Every item built is kept here and never removed, so UpdateList also reaches items
-            // from earlier builds.
+            // Every item of the current build is kept here, so UpdateList reaches each one.
             packages . Add( packageBehavior );
             // The status is refreshed before the item reads its info.
             set . UpdateStatus ();
@@ -202,9 +202,9 @@ namespace PuzzleGame . Game . UI {
         }
 
         private void updatePackageCover ( string CoverPath ) {
-            foreach( var p in buildedPackages . Values ) {
-                if ( p . CoverPath == CoverPath ) {
-                    p . UpdateCover ();
+            foreach( var p in packages ) {
+                if ( p . getTexturePath () == CoverPath ) {
+                    p . UpdateCoverSprite ();
                 }
             }
         }

@@ -257,8 +257,8 @@ namespace DLC {
 
         public static DownloaderTask RequestArchive(string alias, Action<float> OnProgressChanges, Action OnPackageReady)
         {
-            // Only one tracked package is kept; a second call replaces the set and callback of an
-            // earlier download still running.
+            // Only the latest call's callback is kept; an earlier download still running unpacks
+            // its own set, found by the task's alias.
             _onPackageReady = OnPackageReady;
             _downloadingPackage = Content.GetPictureSet(alias);
             if (_downloadingPackage != null)
@@ -279,28 +279,31 @@ namespace DLC {
 
         private static void OnPackageDownloaded(DownloaderTask downloadedTask)
         {
+            var downloadedPackage = Content.GetPictureSet(downloadedTask.Parameters["alias"].ToString());
             // State is saved as NotUnpacked before unpacking so a crash resumes at the unpack step
             // on the next fetch.
-            _downloadingPackage.Status = PictureSetStatus.NotUnpacked;
+            downloadedPackage.Status = PictureSetStatus.NotUnpacked;
             Save();
 
-            if (System.IO.File.Exists(_downloadingPackage.ArchivePath))
-                UnZip.unZipFile(_downloadingPackage.ArchivePath, URLManager.ArchivesRoot, _downloadingPackage.Alias, OnPackageUnpacked);
+            if (System.IO.File.Exists(downloadedPackage.ArchivePath))
+                UnZip.unZipFile(downloadedPackage.ArchivePath, URLManager.ArchivesRoot, downloadedPackage.Alias, OnPackageUnpacked);
             else {
                 // A missing archive after download sends the set back to downloading; this can
                 // repeat for as long as the file never appears.
-                _downloadingPackage.Status = PictureSetStatus.Downloading;
-                RequestArchive(_downloadingPackage.Alias);
+                downloadedPackage.Status = PictureSetStatus.Downloading;
+                RequestArchive(downloadedPackage.Alias);
             }
             
         }
 
         private static void OnPackageUnpacked(bool isCompleted, string unpackedAlias)
         {
-            // Marks the set available whatever isCompleted reports, and does not save this state.
-            _downloadingPackage.Status = PictureSetStatus.Available;
+            // A failed unpack leaves the set NotUnpacked, as saved; the Available state is not saved.
+            // The ready callback is the latest request's, so it runs for that request's set alone.
+            if (!isCompleted) return;
+            Content.GetPictureSet(unpackedAlias).Status = PictureSetStatus.Available;
             
-            if (_onPackageReady != null) _onPackageReady();
+            if (_onPackageReady != null && unpackedAlias == _downloadingPackage.Alias) _onPackageReady();
         }
 
         private static void OnArchiveDownloaded(DownloaderTask task) {
@@ -325,7 +328,7 @@ namespace DLC {
 
         private static void UnZipCompleted(bool isCompleted, string alias) {
             var set = Content.GetPictureSet(alias);
-            if (set != null) {
+            if (set != null && isCompleted) {
                 // Unlike OnPackageUnpacked, this path persists the Available state.
                 set.Status = PictureSetStatus.Available;
                 Save();

@@ -68,9 +68,9 @@ namespace DLC {
 
         public event Action<DownloaderTask> taskFinished;
         private void OnTaskFinished() {
-            if (taskFinished == null) return;
             // The file is written before listeners run, so they can read To straight away.
             if (IsSuccesfull) SaveTask();
+            if (taskFinished == null) return;
             taskFinished(this);
         }
 
@@ -94,8 +94,9 @@ namespace DLC {
 
         public void Start() {
             _currentAttempt++;
-            // Each Start creates a new request and counts an attempt; the previous request is not
-            // disposed.
+            // Each Start creates a new request and counts an attempt; the previous request is
+            // disposed first.
+            if (Started) _www.Dispose();
             _www = new WWW(this._from);
         }
 

@@ -97,10 +97,13 @@ namespace DLC
 			CreateDirectory(Path.GetDirectoryName(to));
 			WWW www = new WWW(from);
 			yield return www;
-			// A failed WWW request still writes whatever bytes it got back, and nothing here
-			// checks for an error.
-			File.WriteAllBytes(to, www.bytes);
-			FileUtils.SetNoBackupFlag(to);
+			// A failed request writes nothing, so the file is copied again on a later start.
+			if (string.IsNullOrEmpty(www.error))
+			{
+				File.WriteAllBytes(to, www.bytes);
+				FileUtils.SetNoBackupFlag(to);
+			}
+			www.Dispose();
 		}
 
 		private IEnumerator VerifyContent()

@@ -389,6 +389,8 @@ namespace DLC
 				Version = pictureSet.Version;
 				CoverIndex = pictureSet.CoverIndex;
 				CoverIndexIsRandomized = pictureSet.CoverIndexIsRandomized;
+				_presetCoverIndex = -1;
+				UpdatePicturesAvailability();
 				UpdatePurchaseStatus();
 			}
 		}

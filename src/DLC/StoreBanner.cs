@@ -25,7 +25,7 @@ namespace DLC {
         public bool isCoverAvailable {
 
             get {
-                return File.Exists(ImageURL);
+                return File.Exists(CoverPath);
             }
         }
 

@@ -101,7 +101,7 @@ namespace TextureLoader {
                     } else {
                         string localPath = FileUtils.CombinePath(DLC.Location.Local, _path);
                         if (File.Exists(localPath)) {
-                            _prefixedPath = CombineFilePath();
+                            _prefixedPath = "file://" + localPath;
                         } else {
                             _needSaveTexture = true;
                             _prefixedPath = DLC.URLManager.ServerPath(_path);
@@ -114,7 +114,7 @@ namespace TextureLoader {
 
         private void Save(byte[] bytes) {
             if (FileUtils.IsURL(PrefixedPath) && _needSaveTexture) {
-                string dirPath = FileUtils.CombinePath(DLC.Location.Local, _path.Split('/')[0]);
+                string dirPath = System.IO.Path.GetDirectoryName(LocalPath);
                 if(!Directory.Exists(dirPath)) {
                     Directory.CreateDirectory (dirPath);
                 }
@@ -157,6 +157,7 @@ namespace TextureLoader {
                 onComplete(this, true);
             }
             else {
+                www.Dispose();
                 onComplete(this, false);
             }
         }

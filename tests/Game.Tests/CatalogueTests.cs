@@ -29,6 +29,18 @@ public class CatalogueTests {
 	}
 
 	[Fact]
+	public void AnArchiveThatFailsToUnpackLeavesItsSetNotUnpacked() {
+		using (var player = new Player()) {
+			player.Play("quit");
+			File.WriteAllText(Path.Combine(player.Data, "Textures", "Packages", "Garden.zip"), "cut short");
+
+			player.Play("quit");
+
+			Assert.Equal("NotUnpacked", SavedSet(player, "Garden").Element("Status").Value);
+		}
+	}
+
+	[Fact]
 	public void SecondStartReadsTheSavedCatalogueAndGivesNoCoinsAgain() {
 		using (var player = new Player()) {
 			player.Play("quit");

@@ -18,7 +18,7 @@ public class ContentRulesTests {
 			""trading_items"": [ { ""item_id"": ""sea"", ""product_id"": ""sea"", ""name"": ""Sea"", ""purchase_cost"": " + (100 * version) + @", ""version"": " + version + @" },
 				{ ""item_id"": ""broken"", ""product_id"": """", ""purchase_cost"": 5 } ],
 			""bundles"": [], ""banners"": [], ""soundtracks"": [],
-			""picture_sets"": [ { ""package_id"": ""Sea"", ""name"": """ + setName + @""", ""size"": 2, ""version"": " + version + @", ""availability"": true, ""item_id"": ""sea"",
+			""picture_sets"": [ { ""package_id"": ""Sea"", ""name"": """ + setName + @""", ""size"": " + (version + 1) + @", ""version"": " + version + @", ""availability"": true, ""item_id"": ""sea"",
 				""images"": [ { ""index"": 1, ""free"": true } ] }"
 			+ (withSecondSet ? @", { ""package_id"": ""Sky"", ""name"": ""Sky"", ""size"": 1, ""version"": 1, ""availability"": true }" : "") + @" ] }";
 	}
@@ -41,6 +41,7 @@ public class ContentRulesTests {
 		Assert.Equal(new[] { "Sea" }, content.PictureSets.Keys);
 		Assert.Same(sea, content.PictureSets["Sea"]);
 		Assert.Equal("Deep sea", sea.Name);
+		Assert.Equal(3, sea.AvailableSize);
 		Assert.Equal("Sets 2", content.StoreSections["sets"].Name);
 		Assert.Equal(200, content.TradingItems["sea"].Cost);
 
@@ -70,6 +71,26 @@ public class ContentRulesTests {
 		Assert.Equal(new[] { "Sea" }, back.StoreSections["sets"].ContentIDs);
 		Assert.Equal(new[] { "sea", "sky" }, back.StoreBundles["all"].ItemsID);
 		Assert.Equal(100, back.TradingItems["sea"].Cost);
+	}
+
+	[Fact]
+	public void DownloadsAreSavedAndLocalCopiesAreFound() {
+		var folder = Path.Combine(DLC.Location.Local, "cache", "sub");
+		Directory.CreateDirectory(folder);
+		var file = Path.Combine(folder, "a.jpg");
+		File.WriteAllText(file, "cover");
+
+		var task = new DownloaderTask(file, Path.Combine(folder, "b.jpg"));
+		task.Start();
+		task.Update();
+		Assert.Equal("cover", File.ReadAllText(task.To));
+
+		Assert.True(new StoreBanner { ImageURL = "cache/sub/a.jpg" }.isCoverAvailable);
+
+		var loaded = false;
+		var load = new TextureLoader.LocalTextureRequest(null, "cache/sub/a.jpg", null).LoadTexture((request, success) => loaded = success);
+		while (load.MoveNext()) { }
+		Assert.True(loaded);
 	}
 
 	[Fact]

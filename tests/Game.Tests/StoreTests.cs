@@ -126,6 +126,19 @@ public class StoreTests {
 	}
 
 	[Fact]
+	public void ADownloadLeftWithTheBackKeyStopsWhileASecondOneRuns() {
+		using (var player = new Player()) {
+			player.Play("click ButtonShop", "click Package Garden", "click btnDownload", "offline", "wait 2", "key Escape", "online",
+				"click Package Ocean", "click btnBuyCoins", "click btnDownload", "wait 65", "quit");
+
+			var packages = Path.Combine(player.Data, "Textures", "Packages");
+			Assert.False(File.Exists(Path.Combine(packages, "Garden", "Garden_4.description")));
+			Assert.True(File.Exists(Path.Combine(packages, "Ocean", "Ocean_3.description")));
+			Assert.DoesNotContain("Exception", player.Log);
+		}
+	}
+
+	[Fact]
 	public void AFailedDownloadLeavesTheSetNotDownloaded() {
 		using (var player = new Player()) {
 			player.Play("quit");

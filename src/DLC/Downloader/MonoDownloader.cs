@@ -87,8 +87,8 @@ namespace DLC.Downloader
 		}
 
 		/// <summary>
-		/// Returns the existing task when the URL is already queued or running, and then the
-		/// callback is not attached. A URL already in _completed returns null.
+		/// Returns the existing task when the URL is already queued, running or waiting to retry,
+		/// and then the callback is not attached. A URL already in _completed returns null.
 		/// </summary>
 		public DownloaderTask StartDownload(string from, string to, System.Action<DownloaderTask> callback)
 		{
@@ -133,7 +133,7 @@ namespace DLC.Downloader
 
 		private DownloaderTask getTask(string key)
 		{
-			return (!_scheduled.ContainsKey(key)) ? ((!_active.ContainsKey(key)) ? null : _active[key]) : _scheduled[key];
+			return (!_scheduled.ContainsKey(key)) ? ((!_active.ContainsKey(key)) ? ((!_failed.ContainsKey(key)) ? null : _failed[key]) : _active[key]) : _scheduled[key];
 		}
 
 		private void Update()
@@ -187,7 +187,7 @@ namespace DLC.Downloader
             {
                 foreach (DownloaderTask value in _failed.Values)
                 {
-                    // Dictionary.Add throws if the same URL was queued again in the meantime.
+                    // A URL waiting here counts in HasTask, so it cannot have been queued again.
                     _scheduled.Add(value.From, value);
                 }
                 _failed.Clear();
@@ -207,7 +207,7 @@ namespace DLC.Downloader
 
 		public bool HasTask(string key)
 		{
-			return _active.ContainsKey(key) || _scheduled.ContainsKey(key) || _completed.Contains(key);
+			return _active.ContainsKey(key) || _scheduled.ContainsKey(key) || _failed.ContainsKey(key) || _completed.Contains(key);
 		}
 	}
 }
