@@ -126,12 +126,12 @@ public class BannerLayout
 		return length;
 	}
 
-	GameObject AddBannerContainer (GameObject parent,int containerWidth, int bannersLentgh)
+	GameObject AddBannerContainer (GameObject parent,int containerWidth, int bannersCount)
 	{
 		GameObject item = NGUITools.AddChild (parent);
 		item.name = "bannerLayout";
 		UIWidget widget = item.AddComponent<UIWidget> ();
-		widget.width =  containerWidth+ 20 *bannersLentgh;
+		widget.width =  containerWidth+ 20 *bannersCount;
 
 		return item;
 	}

@@ -63,8 +63,8 @@ public static class PrefabsManager
 			AddPrefabToDictionary(feature);
 			// Throws KeyNotFoundException for a kind with no case in GetPrefabPath. The catch
 			// below turns that into null.
-			string requesteModule = PrefabsStorage[feature];
-			return Resources.Load(requesteModule) as GameObject;
+			string prefabPath = PrefabsStorage[feature];
+			return Resources.Load(prefabPath) as GameObject;
 		}
 		catch (System.Exception)
 		{

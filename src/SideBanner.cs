@@ -16,14 +16,14 @@ public class SideBanner : MonoBehaviour {
 		if (AdvertiseStatic.IsNoAds) {
 			AdvertiseStatic.HideBanner(BannerType.Side);
 		} else {
-			int wight = 0;
+			int width = 0;
 			if (AdvertiseStatic.IsNoInternet) {
 				builtInBanner.gameObject.SetActive(true);
-				wight = builtInBanner.Width;
+				width = builtInBanner.Width;
 				StartCoroutine(CheckNoAds());
 			} else {
 				AdvertiseStatic.ShowBanner(BannerType.Side);
-				wight = (int)AdvertiseStatic.BannerSize(BannerType.Side).x;
+				width = (int)AdvertiseStatic.BannerSize(BannerType.Side).x;
 				StartCoroutine(Resize());
 			}
 			// The original anchors are kept so later resizes offset from them instead of
@@ -35,8 +35,8 @@ public class SideBanner : MonoBehaviour {
 
 			// Both edges move by the same amount, which shifts the panel by the banner width
 			// without resizing it. pixelSizeAdjustment converts screen pixels to UI units.
-			widget.rightAnchor.Set(rightRelative, rightAbsolute + wight * widget.root.pixelSizeAdjustment);
-			widget.leftAnchor.Set(leftRelative, leftAbsolute + wight * widget.root.pixelSizeAdjustment);
+			widget.rightAnchor.Set(rightRelative, rightAbsolute + width * widget.root.pixelSizeAdjustment);
+			widget.leftAnchor.Set(leftRelative, leftAbsolute + width * widget.root.pixelSizeAdjustment);
 		}
 	}
 
@@ -77,9 +77,9 @@ public class SideBanner : MonoBehaviour {
 		bannerWidth = (int)AdvertiseStatic.BannerSize(BannerType.Side).x;
 		// The width is truncated to whole pixels before scaling, and the anchors are then rounded
 		// to whole units.
-		float realWith = bannerWidth * widget.root.pixelSizeAdjustment;
-		widget.rightAnchor.Set(rightRelative, Mathf.Round(rightAbsolute + realWith));
-		widget.leftAnchor.Set(leftRelative, Mathf.Round(leftAbsolute + realWith));
+		float realWidth = bannerWidth * widget.root.pixelSizeAdjustment;
+		widget.rightAnchor.Set(rightRelative, Mathf.Round(rightAbsolute + realWidth));
+		widget.leftAnchor.Set(leftRelative, Mathf.Round(leftAbsolute + realWidth));
 	}
 
 }

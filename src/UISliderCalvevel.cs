@@ -95,10 +95,10 @@ public class UISliderCalvevel : UISlider
                     // The vertical endpoints sit 40% along the bottom and top edges. The bottom
                     // one is raised by 0.108 world units (0.18 × 0.6) and the top one lowered by
                     // 0.084 (0.14 × 0.6).
-                    Vector3 offset  = new Vector3(0f, -0.14f, 0f);
-                    Vector3 offset2 = new Vector3(0f, -0.18f, 0f);
-                    Vector3 vl = Vector3.Lerp(corners[0] - offset2, corners[3], 0.4f);
-                    Vector3 vr = Vector3.Lerp(corners[1] + offset, corners[2], 0.4f);
+                    Vector3 topOffset    = new Vector3(0f, -0.14f, 0f);
+                    Vector3 bottomOffset = new Vector3(0f, -0.18f, 0f);
+                    Vector3 vl = Vector3.Lerp(corners[0] - bottomOffset, corners[3], 0.4f);
+                    Vector3 vr = Vector3.Lerp(corners[1] + topOffset, corners[2], 0.4f);
                     SetThumbPosition(Vector3.Lerp(vl, vr, !isInverted ? value : 1f - value));
                 }
             }

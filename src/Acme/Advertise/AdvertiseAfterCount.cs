@@ -29,12 +29,12 @@ public sealed class AdvertiseAfterCount : MonoBehaviour
             {
                 if (observable != null)
                 {
-                    var t = observable.activeInHierarchy;
+                    var active = observable.activeInHierarchy;
                     // Acts only when activeInHierarchy changes, which is polled every frame.
-                    if (state != t)
+                    if (state != active)
                     {
-                        state = t;
-                        if (t)
+                        state = active;
+                        if (active)
                         {
                             count++;
                             if (CanShow(ShowAdAt.AtOpening))

@@ -25,11 +25,11 @@ public sealed class AdvertisePeriodOfActive : MonoBehaviour
                 // the check runs again every frame.
                 if (observables != null && observables.Length > 0 && timer.Finished())
                 {
-                    foreach (var game_object in observables)
+                    foreach (var observable in observables)
                     {
                         // The first active object ends the loop, so several active objects still
                         // count as one tick.
-                        if (game_object != null && game_object.activeInHierarchy)
+                        if (observable != null && observable.activeInHierarchy)
                         {
                             count++;
                             // With showAt 5 and a 20 s timer, the first ad comes after about 100 s

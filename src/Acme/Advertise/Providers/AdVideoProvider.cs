@@ -41,13 +41,13 @@ public class AdVideoProvider : IAdvertiseProvider, IAdvertisePreload
             {
                 // Readiness is read before ShowVideo, which may change videoState. The value
                 // returned is this earlier reading.
-                var t = sdk.videoState == AdState.Ready;
+                var wasReady = sdk.videoState == AdState.Ready;
                 D.Log("SDKProxy Show video", kind, sdk.videoState, "Equals?:", sdk.videoState == AdState.Ready, "Ready:", AdState.Ready);
                 sdk.ShowVideo();
                 // A preload is scheduled 5 s after every show attempt, whether or not the video
                 // was ready.
                 DOVirtual.DelayedCall(5f, Preload);
-                return t;
+                return wasReady;
             }
    
             public void Preload()

@@ -53,7 +53,7 @@ public class VungleProvider : IAdvertiseProvider, IInitializable
                 return false;
             }
    
-            private void OnFinished(AdFinishedEventArgs obj)
+            private void OnFinished(AdFinishedEventArgs args)
             {
                 onVideoEnd.Fire(this, settings.Kind);
                 onReward.Fire(settings.Kind);

@@ -63,10 +63,10 @@ namespace PuzzleGame.Game.UI {
 				PurchasableVirtualItem coin = (PurchasableVirtualItem) StoreInfo.GetItemByItemId(itemID);
 
 				
-				MarketItem m = ((PurchaseWithMarket) coin.PurchaseType).MarketItem;
+				MarketItem marketItem = ((PurchaseWithMarket) coin.PurchaseType).MarketItem;
 				
-				string LocalizedPrice = m.MarketPriceAndCurrency;
-				return string.IsNullOrEmpty(LocalizedPrice) ? "$"+m.Price.ToString("F2") : LocalizedPrice;				
+				string LocalizedPrice = marketItem.MarketPriceAndCurrency;
+				return string.IsNullOrEmpty(LocalizedPrice) ? "$"+marketItem.Price.ToString("F2") : LocalizedPrice;				
 			}
 			catch(Exception ex )
 			{
