@@ -44,7 +44,7 @@ namespace Advertise {
 		}
 
 		private static int playGameEvent;
-		static TweenCallback cg;
+		static TweenCallback preloadFullscreen;
 
 		/// <summary>
 		/// The first call does nothing and the second preloads a fullscreen ad. Every later call
@@ -58,12 +58,12 @@ namespace Advertise {
 					float intervalTime = 7.5F;
 
 					// Built once and reused for every delayed preload.
-					if (cg == null)
-						cg = () =>
+					if (preloadFullscreen == null)
+						preloadFullscreen = () =>
 						{
 							Preload(AdvertiseKind.Fullscreen);
 						};
-					DOVirtual.DelayedCall(intervalTime, cg, ignoreTimeScale : true);
+					DOVirtual.DelayedCall(intervalTime, preloadFullscreen, ignoreTimeScale : true);
 				}
 			}
 			else if (playGameEvent == 2 && !IsNoAds) 

@@ -47,7 +47,7 @@ namespace PuzzleGame.Game.UI
 				if (ContentLoader.IsFetching && ContentLoader.IsExpired)
 					ContentLoader.OnFetchCompleted += this.onFetchCompleated;
 
-				CreateCestions();
+				CreateSections();
 
 				isInit = true;
 			}
@@ -55,7 +55,7 @@ namespace PuzzleGame.Game.UI
 
 
 
-		void CreateCestions()
+		void CreateSections()
 		{
 			Debug.Log("Create Sections");
 			Content.Instance.RemovePreCompiledContentFromInstance();
@@ -131,7 +131,7 @@ namespace PuzzleGame.Game.UI
 
 		void onFetchCompleated(bool isCompleated)
 		{
-			CreateCestions();
+			CreateSections();
 		}
 
 		void updatePackageCover(string CoverPath) 

@@ -13,7 +13,7 @@ namespace PuzzleGame.Game.UI {
 	/// Coin shop screen: six coin packs with prices from the store and a link to settings.
 	/// </summary>
 	public class CoinShopViewController : ViewControllerBase {
-		private CoinShopView mainMenuView;
+		private CoinShopView coinShopView;
 
 				public static Dictionary<string, string>  currencyCode = new Dictionary<string, string>{
 				{"RUB", "₽"},
@@ -24,7 +24,7 @@ namespace PuzzleGame.Game.UI {
 			
 			Root = uiRoot;
 			ViewObject = NGUITools.AddChild( Root.gameObject, PrefabsManager.LoadPrefab( PrefabsManager.PREFABS_FEATURES.COIN_SHOP_VIEW ) );
-			mainMenuView = ViewObject.GetComponent<CoinShopView>();
+			coinShopView = ViewObject.GetComponent<CoinShopView>();
 		}
 		
 		private string GALLERY_FOLDER;
@@ -39,15 +39,15 @@ namespace PuzzleGame.Game.UI {
 
 		public override void BeforeShow() {
 
-			UIEventListener.Get( mainMenuView.btnSettings ).onClick = OnSetingsClick;
-			UIEventListener.Get( mainMenuView.btnBack ).onClick = OnOverlayClick;
+			UIEventListener.Get( coinShopView.btnSettings ).onClick = OnSetingsClick;
+			UIEventListener.Get( coinShopView.btnBack ).onClick = OnOverlayClick;
 
-			UIEventListener.Get( mainMenuView.btnShop1 ).onClick = OnShopClick1;
-			UIEventListener.Get( mainMenuView.btnShop2 ).onClick = OnShopClick2;
-			UIEventListener.Get( mainMenuView.btnShop3 ).onClick = OnShopClick3;
-			UIEventListener.Get( mainMenuView.btnShop4 ).onClick = OnShopClick4;
-			UIEventListener.Get( mainMenuView.btnShop5 ).onClick = OnShopClick5;
-			UIEventListener.Get( mainMenuView.btnShop6 ).onClick = OnShopClick6;
+			UIEventListener.Get( coinShopView.btnShop1 ).onClick = OnShopClick1;
+			UIEventListener.Get( coinShopView.btnShop2 ).onClick = OnShopClick2;
+			UIEventListener.Get( coinShopView.btnShop3 ).onClick = OnShopClick3;
+			UIEventListener.Get( coinShopView.btnShop4 ).onClick = OnShopClick4;
+			UIEventListener.Get( coinShopView.btnShop5 ).onClick = OnShopClick5;
+			UIEventListener.Get( coinShopView.btnShop6 ).onClick = OnShopClick6;
 
 		}
 		/// <summary>
@@ -82,12 +82,12 @@ namespace PuzzleGame.Game.UI {
 		/// </summary>
 		public override void AddedToStack()
 		{
-			mainMenuView.btnShop1.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins1.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins1.ItemId));
-			mainMenuView.btnShop2.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins2.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins2.ItemId));
-			mainMenuView.btnShop3.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins3.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins3.ItemId));
-			mainMenuView.btnShop4.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins4.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins4.ItemId));
-			mainMenuView.btnShop5.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins5.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins5.ItemId));
-			mainMenuView.btnShop6.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins6.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins6.ItemId));
+			coinShopView.btnShop1.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins1.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins1.ItemId));
+			coinShopView.btnShop2.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins2.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins2.ItemId));
+			coinShopView.btnShop3.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins3.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins3.ItemId));
+			coinShopView.btnShop4.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins4.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins4.ItemId));
+			coinShopView.btnShop5.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins5.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins5.ItemId));
+			coinShopView.btnShop6.GetComponent<ShopButton> ().SetValues (GameStoreAssets.ItemPackCoins6.CurrencyAmount,localizedCost(GameStoreAssets.ItemPackCoins6.ItemId));
 
 		}
 
@@ -169,15 +169,15 @@ namespace PuzzleGame.Game.UI {
 		/// </summary>
 		public override void BeforeHide() {
 
-			UIEventListener.Get( mainMenuView.btnSettings ).onClick = null;
-			UIEventListener.Get( mainMenuView.btnBack ).onClick = null;
+			UIEventListener.Get( coinShopView.btnSettings ).onClick = null;
+			UIEventListener.Get( coinShopView.btnBack ).onClick = null;
 
-			UIEventListener.Get( mainMenuView.btnShop1 ).onClick = null;
-			UIEventListener.Get( mainMenuView.btnShop2 ).onClick = null;
-			UIEventListener.Get( mainMenuView.btnShop3 ).onClick = null;
-			UIEventListener.Get( mainMenuView.btnShop4 ).onClick = null;
-			UIEventListener.Get( mainMenuView.btnShop5 ).onClick = null;
-			UIEventListener.Get( mainMenuView.btnShop6 ).onClick = null;
+			UIEventListener.Get( coinShopView.btnShop1 ).onClick = null;
+			UIEventListener.Get( coinShopView.btnShop2 ).onClick = null;
+			UIEventListener.Get( coinShopView.btnShop3 ).onClick = null;
+			UIEventListener.Get( coinShopView.btnShop4 ).onClick = null;
+			UIEventListener.Get( coinShopView.btnShop5 ).onClick = null;
+			UIEventListener.Get( coinShopView.btnShop6 ).onClick = null;
 
 
 		}
