@@ -39,9 +39,7 @@ public class BannerLayout
 
 	private GameObject AddBannerToRow (StoreBanner banner, Transform row)
 	{
-		GameObject TradingItem = null;
-		TradingItem = NGUITools.AddChild (row.gameObject, bannerPrefab);
-		return TradingItem;
+		return NGUITools.AddChild (row.gameObject, bannerPrefab);
 	}
 
 	private void CreateBannerHorizontalLayout (SectionBehaviour uiSection, StoreSection section)

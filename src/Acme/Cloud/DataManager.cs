@@ -44,8 +44,7 @@ public class DataManager
    
             public GameData Create()
             {
-                var gameData = this.saveGameService.BuildSnapshot();
-                return gameData;
+                return this.saveGameService.BuildSnapshot();
             }
    
             /// <summary>

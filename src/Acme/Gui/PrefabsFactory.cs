@@ -19,7 +19,7 @@ namespace Acme.Gui
 		public IWindowController Get<T>() where T : IWindowController
 		{
 			// Throws if T is not bound in the container.
-			return (IWindowController)container.Resolve<T>();
+			return container.Resolve<T>();
 		}
 	}
 }

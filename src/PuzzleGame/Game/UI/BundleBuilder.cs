@@ -104,8 +104,7 @@ namespace PuzzleGame.Game.UI
 		public void CreatePackages()
 		{
 			Debug.Log("Create PACK");
-			var bnd = bundles.Values;
-			foreach (var set in bnd)
+			foreach (var set in bundles.Values)
 			{
 				Debug.Log("set");
 				// Null bundle entries are skipped rather than given a row.
