@@ -34,11 +34,11 @@ namespace NGUI.UI
 
 			// Timer display and sticking default to on the first time settings open; existing
 			// choices are kept.
-			if (!SettingsManager.HasKey("is_timer_showing"))
-				SettingsManager.SetBoolean("is_timer_showing", true);
+			if (!SettingsManager.HasKey(SettingsManager.IsTimerShowing))
+				SettingsManager.SetBoolean(SettingsManager.IsTimerShowing, true);
 
-			if (!SettingsManager.HasKey("is_sticking_enabled"))
-				SettingsManager.SetBoolean("is_sticking_enabled", true);
+			if (!SettingsManager.HasKey(SettingsManager.IsStickingEnabled))
+				SettingsManager.SetBoolean(SettingsManager.IsStickingEnabled, true);
 
 			SmartCultureInfo currentInfo = LanguageManager.Instance.CurrentlyLoadedCulture;
 			_view.labelLanguage.text = currentInfo.nativeName.ToUpper();

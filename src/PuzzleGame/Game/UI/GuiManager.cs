@@ -73,24 +73,24 @@ namespace PuzzleGame.Game.UI
             {
                 // A stored choice wins. Otherwise the device culture is used if supported, else
                 // "en", and the result is saved so later calls return the same value.
-                if (SettingsManager.HasKey("current_language"))
+                if (SettingsManager.HasKey(SettingsManager.CurrentLanguage))
                 {
-                    return SettingsManager.GetString("current_language");
+                    return SettingsManager.GetString(SettingsManager.CurrentLanguage);
                 }
                 SmartCultureInfo deviceCulture = LanguageManager.Instance.GetDeviceCultureIfSupported();
                 if (deviceCulture == null || !LanguageManager.Instance.IsCultureSupported(deviceCulture))
                 {
-                    SettingsManager.SetString("current_language", "en");
+                    SettingsManager.SetString(SettingsManager.CurrentLanguage, "en");
                 }
                 else
                 {
-                    SettingsManager.SetString("current_language", deviceCulture.languageCode);
+                    SettingsManager.SetString(SettingsManager.CurrentLanguage, deviceCulture.languageCode);
                 }
-                return SettingsManager.GetString("current_language");
+                return SettingsManager.GetString(SettingsManager.CurrentLanguage);
             }
             set
             {
-                SettingsManager.SetString("current_language", value);
+                SettingsManager.SetString(SettingsManager.CurrentLanguage, value);
             }
         }
         #endregion
