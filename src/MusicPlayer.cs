@@ -301,8 +301,7 @@ public class MusicPlayer: MonoBehaviour
     {
         // A track with the same Filename replaces the entry in place. A new one is added in id
         // order, and CurrentSong follows the track it pointed at.
-        bool flag = this._adultPlayer.Exists((SoundTrackInfo item) => item.Filename == trackInfo.Filename);
-        if (flag) {
+        if (this._adultPlayer.Exists((SoundTrackInfo item) => item.Filename == trackInfo.Filename)) {
             int index = this._adultPlayer.FindIndex((SoundTrackInfo item) => item.Filename == trackInfo.Filename);
             this._adultPlayer[index] = trackInfo;
         }
@@ -316,12 +315,11 @@ public class MusicPlayer: MonoBehaviour
 
     private void SortPlayerList()
     {
-        List<SoundTrackInfo> list = this._adultPlayer;
         if (MusicPlayer.idComparison == null) {
             // The comparison delegate is cached so sorts do not create a new one each time.
             MusicPlayer.idComparison = (SoundTrackInfo x, SoundTrackInfo y) => x.id.CompareTo(y.id);
         }
-        list.Sort(MusicPlayer.idComparison);
+        this._adultPlayer.Sort(MusicPlayer.idComparison);
     }
 
     public void InitialiZeSource()

@@ -89,7 +89,7 @@ namespace Torrotro.Gui
 		{
 			_close.gameObject.SetActive(true);
 			_close.CacheDefaultColor();
-			var animateClose = new AnimateAlpha(_close.GetComponent<UIWidget>(), 0f, 1f, 1f, 2f);
+			new AnimateAlpha(_close.GetComponent<UIWidget>(), 0f, 1f, 1f, 2f);
 		}
 
 		public void SetAdvice(string advice)

@@ -17,9 +17,7 @@ namespace Torrotro.Gui
 			this.identifier = identifier;
 
 			// A drag-scroll component lets drags starting on the item scroll the list.
-			var ui = GetComponent<UIDragScrollView>();
-
-			if (ui == null)
+			if (GetComponent<UIDragScrollView>() == null)
 			{
 				gameObject.AddComponent<UIDragScrollView>();
 			}

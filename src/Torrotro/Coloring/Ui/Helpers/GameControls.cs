@@ -78,8 +78,7 @@ namespace Torrotro.Coloring.Ui.Helpers
             AdvertiseStatic.HideBanner(BannerType.Side);
             _save.Save(false);
             // Short delay lets the save finish before the menu scene replaces this one.
-            var delay = 0.05f;
-            DOVirtual.DelayedCall(delay, SaveAndExit);
+            DOVirtual.DelayedCall(0.05f, SaveAndExit);
         }
 
         private static void SaveAndExit()
