@@ -181,7 +181,7 @@ public class MusicPlayer: MonoBehaviour
         soundTrackInfo.Filename = "3-compressed.mp3";
         soundTrackInfo.id = 3;
         soundTrackInfo.isTrackDefault = true;
-        soundTrackInfo.LocalStoragePath = FileUtils.CombinePath(Application.streamingAssetsPath, new string[] { soundTrackInfo.Filename });
+        soundTrackInfo.LocalStoragePath = FileUtils.CombinePath(Application.streamingAssetsPath, soundTrackInfo.Filename);
         this.AddTrackToPlayer(soundTrackInfo);
     }
     private void Update()
@@ -331,7 +331,7 @@ public class MusicPlayer: MonoBehaviour
         this.SoundsSource = base.gameObject.AddComponent<AudioSource>();
         this.SoundsSource.volume = MusicPlayer.SoundVolume;
         this.SoundsSource.mute = !MusicPlayer.isSoundEnabled;
-        D.Log(new object[] { this.pathPictureWin });
+        D.Log(this.pathPictureWin);
         this.puzzleCollision = Resources.LoadAll<AudioClip>(this.pathPictureWin);
     }
 
@@ -430,7 +430,7 @@ public class MusicPlayer: MonoBehaviour
             // A local file shorter than TrackLength is downloaded again. The track joins the list
             // only in OnDownloadCompleted.
             if (localFileSize < soundtrack.TrackLength) {
-                Analytics.MonoSingleton<MonoDownloader>.Instance.StartDownload(pathSound, text, new Action<DownloaderTask>(this.OnDownloadCompleted));
+                Analytics.MonoSingleton<MonoDownloader>.Instance.StartDownload(pathSound, text, this.OnDownloadCompleted);
             }
             else {
                 this._AddTrackToList(soundtrack, index);
@@ -447,7 +447,7 @@ public class MusicPlayer: MonoBehaviour
         soundTrackInfo.id = index;
         soundTrackInfo.TrackLength = track.TrackLength;
         soundTrackInfo.Filename = track.FileName;
-        soundTrackInfo.LocalStoragePath = FileUtils.CombinePath(text, new string[0]);
+        soundTrackInfo.LocalStoragePath = FileUtils.CombinePath(text);
         this.AddTrackToPlayer(soundTrackInfo);
     }
     private void OnDownloadCompleted(DownloaderTask task)
@@ -457,7 +457,7 @@ public class MusicPlayer: MonoBehaviour
             Soundtrack track = new Soundtrack();
             foreach (KeyValuePair<string, Soundtrack> current in Content.Tracks) {
                 // The track is the one whose local path, as _load builds it, is the destination.
-                if (task.To == FileUtils.CombinePath(Application.persistentDataPath, new string[] { current.Value.FileName })) {
+                if (task.To == FileUtils.CombinePath(Application.persistentDataPath, current.Value.FileName)) {
                     index = int.Parse(current.Key);
                     track = current.Value;
                     break;

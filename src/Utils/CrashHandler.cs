@@ -45,8 +45,8 @@ namespace Utils
         void RegisterExceptionHandlers()
         {
             Debug.Log("Registering exception handlers");
-            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(HandleException);
-            Application.logMessageReceived += new Application.LogCallback(HandleLog);
+            AppDomain.CurrentDomain.UnhandledException += HandleException;
+            Application.logMessageReceived += HandleLog;
         }
 
         void HandleException(System.Object sender, UnhandledExceptionEventArgs eArgs)

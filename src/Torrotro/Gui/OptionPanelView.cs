@@ -44,7 +44,7 @@ namespace Torrotro.Gui
 			}
 			undo.onClick.Add(new EventDelegate(signals.UndoClick.Fire));
 			complete.onClick.Add(new EventDelegate(signals.CompleteClick.Fire));
-			pipette.gameObject.ListenClick(new Action(signals.PipetteClick.Fire));
+			pipette.gameObject.ListenClick(signals.PipetteClick.Fire);
 			// Choosing a colour by pipette or by changing colour both deselect the pipette tint.
 			signals.Pipette.Listen(UsePipette);
 			signals.ChangeColor.Listen(UsePipette);

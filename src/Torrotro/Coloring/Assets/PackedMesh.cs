@@ -269,7 +269,7 @@ namespace Torrotro.Coloring.Assets {
                 var x = UnpackFloat(_x[i]);
                 var y = UnpackFloat(_y[i]);
                 vertices.Add(new Vector3(x, y) * scale);
-                uv.Add(new Vector2((float)x * 0.0009765625f, (float)y * 0.0009765625f));
+                uv.Add(new Vector2(x * 0.0009765625f, y * 0.0009765625f));
                 colors.Add(color);
             }
 

@@ -103,7 +103,7 @@ namespace Torrotro.Coloring.Playing
 
             for (int i = 0, l = current.palette.Length; i < l; i++)
             {
-                palette[i] = ((string) current.palette[i]).FromHex();
+                palette[i] = current.palette[i].FromHex();
             }
 
             for (int i = 0, l = current.colors.Length; i < l; i++)
