@@ -178,7 +178,7 @@ public class MusicPlayer: MonoBehaviour
     private void InitDefaultTracks()
     {
         SoundTrackInfo soundTrackInfo = new SoundTrackInfo();
-        soundTrackInfo.Filename = "3-compressed.mp3";
+        soundTrackInfo.Filename = MusicPlayer.defaultAdultSong;
         soundTrackInfo.id = 3;
         soundTrackInfo.isTrackDefault = true;
         soundTrackInfo.LocalStoragePath = FileUtils.CombinePath(Application.streamingAssetsPath, soundTrackInfo.Filename);

@@ -47,7 +47,7 @@ namespace Torrotro.Gui
 			dataService.SetLong(TIMESTAMP, today);
 			var diff = today - previous;
 
-			if (diff > DAY_LENGTH && diff > 2 * 24 * 60 * 60)
+			if (diff > DAY_LENGTH && diff > 2 * DAY_LENGTH)
 			{
 				Day = 0;
 			}
