@@ -239,13 +239,13 @@ public class MusicPlayer: MonoBehaviour
     {
         int count = this._adultPlayer.Count;
         int currentSong = MusicPlayer.CurrentSong;
-        int num = currentSong;
+        int position = currentSong;
         int result;
         if (this._adultPlayer.Count > 1) {
             if (this.direction == MusicPlayer.PLAYER_DIRECTION.RIGHT) {
-                for (num = currentSong + 1; num < count; num++) {
-                    if (this._adultPlayer[num].isTrackLoaded) {
-                        result = num;
+                for (position = currentSong + 1; position < count; position++) {
+                    if (this._adultPlayer[position].isTrackLoaded) {
+                        result = position;
                         return result;
                     }
                 }
@@ -258,9 +258,9 @@ public class MusicPlayer: MonoBehaviour
                 result = currentSong;
             }
             else {
-                for (num = currentSong - 1; num >= 0; num--) {
-                    if (this._adultPlayer[num].isTrackLoaded) {
-                        result = num;
+                for (position = currentSong - 1; position >= 0; position--) {
+                    if (this._adultPlayer[position].isTrackLoaded) {
+                        result = position;
                         return result;
                     }
                 }
@@ -421,16 +421,16 @@ public class MusicPlayer: MonoBehaviour
         if (Content.Tracks.ContainsKey(index.ToString())) {
             Soundtrack soundtrack = Content.Tracks[index.ToString()];
             string pathSound = URLManager.GetPathSound(soundtrack.TrackUrl, soundtrack.FileName);
-            string text = FileUtils.CombinePath(Application.persistentDataPath, new string[]
+            string localPath = FileUtils.CombinePath(Application.persistentDataPath, new string[]
             {
             soundtrack.FileName
             });
 
-            long localFileSize = FileUtils.GetLocalFileSize(text);
+            long localFileSize = FileUtils.GetLocalFileSize(localPath);
             // A local file shorter than TrackLength is downloaded again. The track joins the list
             // only in OnDownloadCompleted.
             if (localFileSize < soundtrack.TrackLength) {
-                Analytics.MonoSingleton<MonoDownloader>.Instance.StartDownload(pathSound, text, this.OnDownloadCompleted);
+                Analytics.MonoSingleton<MonoDownloader>.Instance.StartDownload(pathSound, localPath, this.OnDownloadCompleted);
             }
             else {
                 this._AddTrackToList(soundtrack, index);
@@ -440,14 +440,14 @@ public class MusicPlayer: MonoBehaviour
     private void _AddTrackToList(Soundtrack track, int index)
     {
         SoundTrackInfo soundTrackInfo = new SoundTrackInfo();
-        string text = FileUtils.CombinePath(Application.persistentDataPath, new string[]
+        string localPath = FileUtils.CombinePath(Application.persistentDataPath, new string[]
             {
             track.FileName
             });
         soundTrackInfo.id = index;
         soundTrackInfo.TrackLength = track.TrackLength;
         soundTrackInfo.Filename = track.FileName;
-        soundTrackInfo.LocalStoragePath = FileUtils.CombinePath(text);
+        soundTrackInfo.LocalStoragePath = FileUtils.CombinePath(localPath);
         this.AddTrackToPlayer(soundTrackInfo);
     }
     private void OnDownloadCompleted(DownloaderTask task)

@@ -70,7 +70,7 @@ namespace Coloring
             }
         }
 
-        private void OnDragTick(GameObject under, Vector2 vector)
+        private void OnDragTick(GameObject under, Vector2 delta)
         {
             // Drag ticks without the primary button held are ignored.
             if (!Input.GetMouseButton(0))

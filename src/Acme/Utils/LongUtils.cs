@@ -47,17 +47,17 @@ namespace Acme.Utils
                 StringBuilder result = new StringBuilder();
                 int hours = (int) (time / 3600);
                 int minutes = (int) (time % 3600 / 60);
-                int siconds = (int) (time % 60);
+                int seconds = (int) (time % 60);
 
                 if (hours > 0)
                 {
-                    return result.Zero(hours).Append(":").Zero(minutes).Append(":").Zero(siconds).ToString();
+                    return result.Zero(hours).Append(":").Zero(minutes).Append(":").Zero(seconds).ToString();
                 }
                 if (minutes > 0)
                 {
-                    return result.Zero(minutes).Append(":").Zero(siconds).ToString();
+                    return result.Zero(minutes).Append(":").Zero(seconds).ToString();
                 }
-                return result.Append(siconds).Append("s").ToString();
+                return result.Append(seconds).Append("s").ToString();
             }
             return null;
         }

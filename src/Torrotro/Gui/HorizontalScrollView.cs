@@ -20,9 +20,9 @@ namespace Torrotro.Gui
 			Clear();
 		}
 
-		public void Add(GameObject children, bool reposition = true)
+		public void Add(GameObject child, bool reposition = true)
 		{
-			_container.gameObject.Add(children);
+			_container.gameObject.Add(child);
 
 			if (reposition)
 			{
@@ -51,13 +51,13 @@ namespace Torrotro.Gui
 
 		public void Clear()
 		{
-			var children = _container.transform;
+			var container = _container.transform;
 
-			while (children.childCount > 0)
+			while (container.childCount > 0)
 			{
 				// DestroyImmediate drops the child at once, so childCount shrinks and the loop
 				// ends.
-				DestroyImmediate(children.GetChild(0).gameObject);
+				DestroyImmediate(container.GetChild(0).gameObject);
 			}
 		}
 

@@ -188,11 +188,11 @@ namespace Torrotro.Coloring.Assets {
         }
 
         /// <summary>
-        /// Unless fn is set, path is treated as a folder and the file is named after the asset with
-        /// a _vector.bytes suffix.
+        /// Unless isFile is set, path is treated as a folder and the file is named after the asset
+        /// with a _vector.bytes suffix.
         /// </summary>
-        public static void Write(PackedMesh packed, string path, bool fn = false) {
-            if (!fn) {
+        public static void Write(PackedMesh packed, string path, bool isFile = false) {
+            if (!isFile) {
                 if (path[path.Length - 1] != '/') path += '/';
                 path += packed.name + "_vector.bytes";
             }

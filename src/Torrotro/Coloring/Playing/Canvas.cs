@@ -25,11 +25,11 @@ namespace Torrotro.Coloring.Playing
 
 			// Maps vertex positions centred on the origin to 0..1 UVs over a 1024 square: x -512
 			// gives 0, 0 gives 0.5, and 512 gives 1.
-			var res = new Vector2(MaskSize / 2, MaskSize / 2);
+			var half = new Vector2(MaskSize / 2, MaskSize / 2);
 
 			for (int i = 0, count = uv.Length; i < count; i++)
 			{
-				uv[i] = new Vector2((res.x + vertices[i].x) / MaskSize, (res.y + vertices[i].y) / MaskSize);
+				uv[i] = new Vector2((half.x + vertices[i].x) / MaskSize, (half.y + vertices[i].y) / MaskSize);
 			}
 
 			_filter.mesh    = _asset.Mesh;

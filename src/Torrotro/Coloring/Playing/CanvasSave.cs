@@ -43,14 +43,14 @@ namespace Torrotro.Coloring.Playing
                        };
             var none              = (Color32)Color.white;
             var currentPalette    = this._controller.GetPalette();
-            int palette, paletteSize = currentPalette.Length;
+            int index, paletteSize = currentPalette.Length;
 
             // _isDone stays true only if no palette entry equals white. An empty palette leaves it
             // true.
             this._isDone = true;
-            for (palette = 0; palette < paletteSize; palette++)
+            for (index = 0; index < paletteSize; index++)
             {
-                if (currentPalette[palette].Equals(none))
+                if (currentPalette[index].Equals(none))
                 {
                     this._isDone = false;
 
@@ -59,9 +59,9 @@ namespace Torrotro.Coloring.Playing
             }
 
             save.palette = new string[paletteSize];
-            for (palette = 0, paletteSize = currentPalette.Length; palette < paletteSize; palette++)
+            for (index = 0, paletteSize = currentPalette.Length; index < paletteSize; index++)
             {
-                save.palette[palette] = currentPalette[palette].GetHex();
+                save.palette[index] = currentPalette[index].GetHex();
             }
 
             var coloring     = this._controller.GetColors();

@@ -142,15 +142,15 @@ namespace Torrotro.Coloring.Playing
 
                 // Previous-frame positions, found by subtracting this frame's movement from each
                 // touch.
-                var worldFirst = first.position - first.deltaPosition;
-                var worldSecond = second.position - second.deltaPosition;
-                var worldDifference = worldFirst - worldSecond;
-                var worldMagnitude = worldDifference.magnitude;
+                var previousFirst = first.position - first.deltaPosition;
+                var previousSecond = second.position - second.deltaPosition;
+                var previousDifference = previousFirst - previousSecond;
+                var previousMagnitude = previousDifference.magnitude;
 
                 var magnitude = (first.position - second.position).magnitude;
                 // A positive difference means the fingers moved closer, which grows the
                 // orthographic size and zooms out.
-                var difference = worldMagnitude - magnitude;
+                var difference = previousMagnitude - magnitude;
 
                 _camera.orthographicSize =
                     Mathf.Clamp(_camera.orthographicSize + difference * _zoomSpeed, _min, _max);

@@ -60,9 +60,9 @@ namespace Torrotro.Coloring.Ui.Helpers
         /// Unity passes true when pausing, so this save runs on pause; it is skipped until autosave
         /// has started.
         /// </summary>
-        private void OnApplicationPause(bool hasFocus)
+        private void OnApplicationPause(bool pauseStatus)
         {
-            if (_gameIsWorking && hasFocus)
+            if (_gameIsWorking && pauseStatus)
                 _save.Save(false);
         }
 
