@@ -21,14 +21,14 @@ namespace Torrotro.Gui
 		private const long DAY_LENGTH = 24 * 60 * 60;
 		private readonly Settings settings;
 		private readonly IDataService dataService;
-		private readonly ITimestamp stopwatch;
+		private readonly ITimestamp timestamp;
 
 		[Inject]
-		public DailyRewardWithRandomChance(IDataService dataService, Settings settings, ITimestamp stopwatch)
+		public DailyRewardWithRandomChance(IDataService dataService, Settings settings, ITimestamp timestamp)
 		{
 			this.dataService = dataService;
 			this.settings = settings;
-			this.stopwatch = stopwatch;
+			this.timestamp = timestamp;
 		}
 
 		private long Abs(long a)
@@ -42,7 +42,7 @@ namespace Torrotro.Gui
 		/// </summary>
 		private void CheckAndReset()
 		{
-			var today = stopwatch.Timestamp;
+			var today = timestamp.Timestamp;
 			var previous = dataService.GetLong(TIMESTAMP, today);
 			dataService.SetLong(TIMESTAMP, today);
 			var diff = today - previous;

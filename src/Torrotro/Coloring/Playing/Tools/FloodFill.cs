@@ -55,7 +55,7 @@ namespace Torrotro.Coloring.Playing.Tools
         public class Animate
         {
             private readonly CanvasController _canvas;
-            private readonly int _pointer;
+            private readonly int _index;
             private readonly Color _from;
             private readonly Color _to;
 
@@ -63,7 +63,7 @@ namespace Torrotro.Coloring.Playing.Tools
                 float duration, Ease ease)
             {
                 _canvas = canvas;
-                _pointer = canvas.GetIndex(pointer);
+                _index = canvas.GetIndex(pointer);
                 _from = from;
                 _to = to;
                 DOVirtual.Float(0, 1, duration, Do).SetEase(ease).SetAutoKill();
@@ -71,12 +71,12 @@ namespace Torrotro.Coloring.Playing.Tools
 
             private void Do(float progress)
             {
-                if (_pointer == -1)
+                if (_index == -1)
                 {
                     DOTween.Kill(this);
                     return;
                 }
-                _canvas.SetColor(_pointer, Color.Lerp(_from, _to, progress));
+                _canvas.SetColor(_index, Color.Lerp(_from, _to, progress));
             }
         }
     }

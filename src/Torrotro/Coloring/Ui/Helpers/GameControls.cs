@@ -78,10 +78,10 @@ namespace Torrotro.Coloring.Ui.Helpers
             AdvertiseStatic.HideBanner(BannerType.Side);
             _save.Save(false);
             // Short delay lets the save finish before the menu scene replaces this one.
-            DOVirtual.DelayedCall(0.05f, SaveAndExit);
+            DOVirtual.DelayedCall(0.05f, ExitToMenu);
         }
 
-        private static void SaveAndExit()
+        private static void ExitToMenu()
         {
             SceneManager.LoadScene("MenuLoading");
         }
