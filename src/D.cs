@@ -134,12 +134,12 @@ public class D
 			// spaces.
 			if (arguments[0] is string && CountOfBrackets((string)arguments[0]) == arguments.Length - 1)
 			{
-				object[] objArray = new object[arguments.Length - 1];
+				object[] formatArguments = new object[arguments.Length - 1];
 				for (int index = 1; index < arguments.Length; index++)
 				{
-					objArray[index - 1] = arguments[index];
+					formatArguments[index - 1] = arguments[index];
 				}
-				text = string.Format((string)arguments[0], objArray);
+				text = string.Format((string)arguments[0], formatArguments);
 			}
 			if (text == null)
 			{
