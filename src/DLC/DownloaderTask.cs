@@ -62,7 +62,7 @@ namespace DLC {
         private void OnTaskFinishedSucsess() {
             if (taskFinishedSucsess == null) return;
             // Fires on success or, after more than five attempts, also on failure.
-            if (IsSuccesfull || _currentAttempt > 5) 
+            if (IsSuccesfull || _currentAttempt > Downloader.MonoDownloader.MAX_ATTEMPTS_TO_LOAD) 
                 taskFinishedSucsess(this);
         }
 

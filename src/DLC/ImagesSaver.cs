@@ -28,7 +28,7 @@ namespace DLC
 		{
 			ContentLoader.Init();
 			MobileKit.Init();
-			TextAsset textAsset = Resources.Load<TextAsset>("PictureSets/prepacked.sets");
+			TextAsset textAsset = Resources.Load<TextAsset>(URLManager.StartingSetsConfigPath);
 			_precompiledContent = ContentStoreParser.Parse(textAsset.text, _precompiledContent);
 			if (Content.IsEmpty || !SettingsManager.isPackagesInActualState(_packagesVersion))
 			{
@@ -73,13 +73,13 @@ namespace DLC
 			}
 			// Runs only once per install, because of the PlayerPrefs flag. It deletes the first
 			// Khamsa picture's description file and copies its image again.
-			if (!PlayerPrefs.HasKey("Khamsa_is_removed") && pictureSet.Alias == "Khamsa")
+			if (!PlayerPrefs.HasKey(KhamsaWorkaround) && pictureSet.Alias == "Khamsa")
 			{
 				Picture pictureByAliasAndIndex = pictureSet.GetPictureByAliasAndIndex("Khamsa", 0);
 				if (pictureByAliasAndIndex != null && File.Exists(pictureByAliasAndIndex.VectorPath))
 				{
 					File.Delete(pictureByAliasAndIndex.VectorPath);
-					PlayerPrefs.SetString("Khamsa_is_removed", "y");
+					PlayerPrefs.SetString(KhamsaWorkaround, "y");
 					yield return StartCoroutine(CopyFileContents(URLManager.GetPicturePath(pictureByAliasAndIndex), URLManager.GetPicturePathDestination(pictureByAliasAndIndex)));
 				}
 			}
@@ -147,10 +147,10 @@ namespace DLC
 			if (File.Exists(path))
 			{
 				D.Bold("File exists");
-				if (!PlayerPrefs.HasKey("Khamsa_is_removed"))
+				if (!PlayerPrefs.HasKey(KhamsaWorkaround))
 				{
 					File.Delete(path);
-					PlayerPrefs.SetString("Khamsa_is_removed", "y");
+					PlayerPrefs.SetString(KhamsaWorkaround, "y");
 				}
 			}
 		}

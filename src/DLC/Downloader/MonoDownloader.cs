@@ -169,9 +169,8 @@ namespace DLC.Downloader
 
 		private void Complete(DownloaderTask task)
 		{
-			// Any task past 5 attempts counts as completed, which stops the retries. This uses the
-			// literal 5, which matches MAX_ATTEMPTS_TO_LOAD.
-			if (task.IsSuccesfull || task.CurrentAttempt > 5)
+			// Any task past 5 attempts counts as completed, which stops the retries.
+			if (task.IsSuccesfull || task.CurrentAttempt > MAX_ATTEMPTS_TO_LOAD)
 			{
 				_completed.Add(task.From);
 			}
