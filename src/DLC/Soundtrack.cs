@@ -20,7 +20,7 @@ namespace DLC {
             FileName = (string)node["filename"];
             TrackId = (string)node["track_id"];
             TrackUrl = (string)node["url_location"];
-            TrackLength = (int)node["filelength"].AsInt;
+            TrackLength = node["filelength"].AsInt;
         }
 
         public void Update(Soundtrack Track) {

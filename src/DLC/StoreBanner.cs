@@ -88,7 +88,7 @@ namespace DLC {
         public StoreBanner(JSONNode node)
         {
             
-            Version = (int)node["version"].AsInt;
+            Version = node["version"].AsInt;
             BannerID = (string)node["banner_id"];
             ItemID = (string)node["item_id"];
             ImageURL = (string)node["image_url"];

@@ -38,7 +38,7 @@ namespace DLC {
         public StoreBundle(JSONNode node)
         {
             
-            Version = (int)node["version"].AsInt;
+            Version = node["version"].AsInt;
             BundleID = (string)node["bundle_id"];
             SuppressAutoload = node["suppress_autoload"].AsBool;
             TradingItemID = (string)node["item_id"];

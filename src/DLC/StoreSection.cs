@@ -78,10 +78,10 @@ namespace DLC {
         public StoreSection(JSONNode node)
         {
 
-            Version = (int)node["version"].AsInt;
+            Version = node["version"].AsInt;
             SectionID = (string)node["section_id"];
             Name = (string)node["name"];
-            OrderPriority = (int)node["order"].AsInt;
+            OrderPriority = node["order"].AsInt;
             AlwaysShowInFilter = node["ignore_filters"].AsBool;
             ContentType = (StoreSectionContentType)Enum.Parse(typeof(StoreSectionContentType), (string)node["content_type"]);
 

@@ -74,7 +74,7 @@ namespace DLC.Downloader
 				}
 				if (TotalTasks > 0)
 				{
-					num /= (float)TotalTasks;
+					num /= TotalTasks;
 				}
 				return num;
 			}
@@ -97,7 +97,7 @@ namespace DLC.Downloader
 				Directory.CreateDirectory(Path.GetDirectoryName(to));
 				DownloaderTask downloaderTask = new DownloaderTask(from, to);
 				_scheduled.Add(from, downloaderTask);
-				downloaderTask.taskFinished += new System.Action<DownloaderTask>(Complete);
+				downloaderTask.taskFinished += Complete;
                 downloaderTask.taskFinishedSucsess += callback;
 				return downloaderTask;
 			}
@@ -115,7 +115,7 @@ namespace DLC.Downloader
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(task.To));
 				_scheduled.Add(task.From, task);
-				task.taskFinished += new System.Action<DownloaderTask>(Complete);
+				task.taskFinished += Complete;
 			}
 		}
 

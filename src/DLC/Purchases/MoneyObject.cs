@@ -43,7 +43,7 @@ namespace DLC.Purchases
 
 		public void Change()
 		{
-			if ((bool)value)
+			if (value)
 			{
 				value.text = GameStoreAssets.GetMoneyBalance().ToString();
 			}
