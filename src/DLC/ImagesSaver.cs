@@ -42,22 +42,22 @@ namespace DLC
 
 		private IEnumerator CopyFiles()
 		{
-			foreach (PictureSet value in _precompiledContent.PictureSets.Values)
+			foreach (PictureSet pictureSet in _precompiledContent.PictureSets.Values)
 			{
-				yield return StartCoroutine(CopyPrepackagedPictureSet(value));
+				yield return StartCoroutine(CopyPrepackagedPictureSet(pictureSet));
 				// The first bundled set that gets copied becomes the default opened package,
 				// unless one is already set.
 				if (Content.DefaultOpenedPackage == null)
 				{
-					Content.DefaultOpenedPackage = value;
+					Content.DefaultOpenedPackage = pictureSet;
 				}
-				value.Status = PictureSetStatus.Available;
-				Content.AddPictureSet(value);
+				pictureSet.Status = PictureSetStatus.Available;
+				Content.AddPictureSet(pictureSet);
 			}
 			Content.PrecompiledStoreSectionStorage = _precompiledContent.StoreSections.Values.ToList();
-			foreach (StoreSection value2 in _precompiledContent.StoreSections.Values)
+			foreach (StoreSection section in _precompiledContent.StoreSections.Values)
 			{
-				Content.AddSection(value2);
+				Content.AddSection(section);
 			}
 			SettingsManager.SetInt(SettingsManager.packagesVersion, _packagesVersion);
 			SettingsManager.SetBoolean(SettingsManager.isPackagesPreprocessed, true);
@@ -75,12 +75,12 @@ namespace DLC
 			// Khamsa picture's description file and copies its image again.
 			if (!PlayerPrefs.HasKey(KhamsaWorkaround) && pictureSet.Alias == "Khamsa")
 			{
-				Picture pictureByAliasAndIndex = pictureSet.GetPictureByAliasAndIndex("Khamsa", 0);
-				if (pictureByAliasAndIndex != null && File.Exists(pictureByAliasAndIndex.VectorPath))
+				Picture khamsaPicture = pictureSet.GetPictureByAliasAndIndex("Khamsa", 0);
+				if (khamsaPicture != null && File.Exists(khamsaPicture.VectorPath))
 				{
-					File.Delete(pictureByAliasAndIndex.VectorPath);
+					File.Delete(khamsaPicture.VectorPath);
 					PlayerPrefs.SetString(KhamsaWorkaround, "y");
-					yield return StartCoroutine(CopyFileContents(URLManager.GetPicturePath(pictureByAliasAndIndex), URLManager.GetPicturePathDestination(pictureByAliasAndIndex)));
+					yield return StartCoroutine(CopyFileContents(URLManager.GetPicturePath(khamsaPicture), URLManager.GetPicturePathDestination(khamsaPicture)));
 				}
 			}
 			yield return null;
@@ -108,14 +108,14 @@ namespace DLC
 
 		private IEnumerator VerifyContent()
 		{
-			foreach (PictureSet value in Content.Regular.Values)
+			foreach (PictureSet pictureSet in Content.Regular.Values)
 			{
-				value.UpdateStatus();
+				pictureSet.UpdateStatus();
 				// Only sets that are also bundled can be repaired from local data. Other
 				// incomplete sets stay as they are.
-				if (value.Status != PictureSetStatus.Available && _precompiledContent.PictureSets.ContainsKey(value.Alias))
+				if (pictureSet.Status != PictureSetStatus.Available && _precompiledContent.PictureSets.ContainsKey(pictureSet.Alias))
 				{
-					yield return StartCoroutine(CopyPrepackagedPictureSet(value));
+					yield return StartCoroutine(CopyPrepackagedPictureSet(pictureSet));
 				}
 			}
 			yield return null;

@@ -168,14 +168,14 @@ namespace DLC
 		{
 			get
 			{
-				bool flag = true;
+				bool allExist = true;
 				// Stops at the first missing file. Size 0 counts as all files present.
-				for (int i = 0; flag && i < Size; i++)
+				for (int i = 0; allExist && i < Size; i++)
 				{
 					Picture picture = IteratePicture(i);
-					flag = (flag && File.Exists(picture.CoverPath) && File.Exists(picture.VectorPath));
+					allExist = (allExist && File.Exists(picture.CoverPath) && File.Exists(picture.VectorPath));
 				}
-				return flag;
+				return allExist;
 			}
 		}
 
@@ -266,26 +266,26 @@ namespace DLC
 		/// </summary>
 		private int UpdateCoverIndex(int currentCoverIndex)
 		{
-			int num = currentCoverIndex;
+			int coverIndex = currentCoverIndex;
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
-				string text = FileUtils.CombinePath(Location.Local, "Textures", "Packages", Alias, "Covers");
-				if (Directory.Exists(text))
+				string coversFolder = FileUtils.CombinePath(Location.Local, "Textures", "Packages", Alias, "Covers");
+				if (Directory.Exists(coversFolder))
 				{
-					string[] files = Directory.GetFiles(text);
-					foreach (string text2 in files)
+					string[] files = Directory.GetFiles(coversFolder);
+					foreach (string file in files)
 					{
 						// Expects names like "<alias>_<n>.jpg" and turns n into a 0-based index.
 						// An alias that contains '_' would break the parse.
-						num = int.Parse(text2.Split('_')[1].Split(new string[1] { ".jpg" }, System.StringSplitOptions.None)[0]) - 1;
-						if (num == currentCoverIndex)
+						coverIndex = int.Parse(file.Split('_')[1].Split(new string[1] { ".jpg" }, System.StringSplitOptions.None)[0]) - 1;
+						if (coverIndex == currentCoverIndex)
 						{
 							return currentCoverIndex;
 						}
 					}
 				}
 			}
-			return num;
+			return coverIndex;
 		}
 
 		[XmlIgnore]
@@ -429,9 +429,9 @@ namespace DLC
 					{
 						// When the index is missing it becomes -1, so the entry is dropped by the
 						// range check below. When the image is missing it defaults to the index.
-						int num = (!string.IsNullOrEmpty(item["index"])) ? item["index"].AsInt : (-1);
-						int image = (!string.IsNullOrEmpty(item["image"])) ? item["image"].AsInt : num;
-						Picture picture = new Picture(Alias, num, image);
+						int index = (!string.IsNullOrEmpty(item["index"])) ? item["index"].AsInt : (-1);
+						int image = (!string.IsNullOrEmpty(item["image"])) ? item["image"].AsInt : index;
+						Picture picture = new Picture(Alias, index, image);
 						picture.IsStrictlyFree = (item["free"].AsBool || !IsPaid);
 						picture.DateFrame = new DateFrame(item["timeframe"]);
 						// Without its own visibility window, a picture's visibility follows its
@@ -471,27 +471,27 @@ namespace DLC
 
 		public Picture AddPicture(Picture picture)
 		{
-			Picture pictureByAliasAndIndex = GetPictureByAliasAndIndex(picture.PictureSetAlias, picture.IndexInPictureSet);
+			Picture existing = GetPictureByAliasAndIndex(picture.PictureSetAlias, picture.IndexInPictureSet);
 			// When a picture with that alias and index already exists, the argument is returned
 			// and the set stays unchanged.
-			return (pictureByAliasAndIndex != null) ? picture : AppendPicture(picture);
+			return (existing != null) ? picture : AppendPicture(picture);
 		}
 
 		public Picture GetPictureByAliasAndIndex(string alias, int index)
 		{
 			if (Size > 0)
 			{
-				int num = 0;
+				int i = 0;
 				do
 				{
-					Picture picture = IteratePicture(num);
+					Picture picture = IteratePicture(i);
 					if (picture.PictureSetAlias == alias && picture.IndexInPictureSet == index)
 					{
 						return picture;
 					}
-					num++;
+					i++;
 				}
-				while (num < Size);
+				while (i < Size);
 			}
 			return null;
 		}

@@ -60,7 +60,7 @@ namespace DLC.Downloader
 		{
 			get
 			{
-				float num = 0f;
+				float progress = 0f;
 				using (Dictionary<string, DownloaderTask>.ValueCollection.Enumerator enumerator = _active.Values.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
@@ -68,15 +68,15 @@ namespace DLC.Downloader
 						DownloaderTask current = enumerator.Current;
 						if (!current.Stopped)
 						{
-							num += current.Thread.progress;
+							progress += current.Thread.progress;
 						}
 					}
 				}
 				if (TotalTasks > 0)
 				{
-					num /= TotalTasks;
+					progress /= TotalTasks;
 				}
-				return num;
+				return progress;
 			}
 		}
 
