@@ -544,8 +544,7 @@ namespace DLC
 		{
 			_availableSize = 0;
 			_availablePictures = new Dictionary<int, int>();
-			Picture[] pictures = Pictures;
-			foreach (Picture picture in pictures)
+			foreach (Picture picture in Pictures)
 			{
 				// Keys run 0..n-1 in array order and map to the picture's own index, which keeps
 				// visible pictures packed together.

@@ -61,15 +61,11 @@ namespace DLC.Downloader
 			get
 			{
 				float progress = 0f;
-				using (Dictionary<string, DownloaderTask>.ValueCollection.Enumerator enumerator = _active.Values.GetEnumerator())
+				foreach (DownloaderTask task in _active.Values)
 				{
-					while (enumerator.MoveNext())
+					if (!task.Stopped)
 					{
-						DownloaderTask current = enumerator.Current;
-						if (!current.Stopped)
-						{
-							progress += current.Thread.progress;
-						}
+						progress += task.Thread.progress;
 					}
 				}
 				if (TotalTasks > 0)
@@ -140,12 +136,9 @@ namespace DLC.Downloader
 		{
 			if (ActiveSlots > 0)
 			{
-				using (Dictionary<string, DownloaderTask>.ValueCollection.Enumerator enumerator = _active.Values.GetEnumerator())
+				foreach (DownloaderTask task in _active.Values)
 				{
-					while (enumerator.MoveNext())
-					{
-						enumerator.Current.Update();
-					}
+					task.Update();
 				}
 			}
 			// Each started task leaves _scheduled, so the loop ends once the queue is empty or all
