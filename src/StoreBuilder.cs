@@ -171,14 +171,14 @@ namespace PuzzleGame . Game . UI {
             return packageBehavior;
         }
 
-        private BannerBehaviour AddSetToRow ( DLC . StoreBanner set , Transform row ) {
+        private BannerBehaviour AddSetToRow ( DLC . StoreBanner banner , Transform row ) {
             var bannerAssetsObj = NGUITools . AddChild (
                 row . gameObject ,
                 PrefabsManager . LoadPrefab ( PrefabsManager . PREFABS_FEATURES . STORE_BANNER_ITEM )
             );
             var bannerBehavior = bannerAssetsObj . GetComponent < BannerBehaviour > ();
             banners . Add( bannerBehavior );
-            bannerBehavior . SetPackageInfo ( set );
+            bannerBehavior . SetPackageInfo ( banner );
             return bannerBehavior;
         }
 

@@ -123,7 +123,7 @@ namespace DLC {
             // raised, so listeners only hear about successes.
             if (!task.IsSuccesfull) return;
 
-            string jsonString = task.Thread.text;
+            string jsonString = task.Request.text;
 
             if (Content.Instance == null)
                 Content.Instance = new Content();
@@ -214,8 +214,8 @@ namespace DLC {
         public static void RequestMainCover(PictureSet set) {
             LoadCover(set.ExternalCoverPath, set.CoverPath);
         }
-        public static void RequestMainCover(StoreBanner set) {
-            LoadCover(set.FullImageURL, set.CoverPath);
+        public static void RequestMainCover(StoreBanner banner) {
+            LoadCover(banner.FullImageURL, banner.CoverPath);
         }
 
         public static void RequestAllCovers(PictureSet set) {

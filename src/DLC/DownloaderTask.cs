@@ -33,7 +33,7 @@ namespace DLC {
             get { return _parameters; }
         }
 
-        public WWW Thread {
+        public WWW Request {
             get { return this._www; }
         }
 

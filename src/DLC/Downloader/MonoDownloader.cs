@@ -65,7 +65,7 @@ namespace DLC.Downloader
 				{
 					if (!task.Stopped)
 					{
-						progress += task.Thread.progress;
+						progress += task.Request.progress;
 					}
 				}
 				if (TotalTasks > 0)
