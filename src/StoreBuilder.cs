@@ -192,15 +192,15 @@ namespace PuzzleGame . Game . UI {
                 CreateFalseSections();
         }
 
-        /// <summary>
-        /// Refreshes every built item whose cover path matches, so items that share one cover all
-        /// update.
-        /// </summary>
         private void OnDestroy ( ) {
             DLC . ContentLoader . OnCoverReady -= updatePackageCover ;
             DLC . ContentLoader . OnFetchCompleted -= OnFetchCompleted ;
         }
 
+        /// <summary>
+        /// Refreshes every built item whose cover path matches, so items that share one cover all
+        /// update.
+        /// </summary>
         private void updatePackageCover ( string CoverPath ) {
             foreach( var p in packages ) {
                 if ( p . getTexturePath () == CoverPath ) {
