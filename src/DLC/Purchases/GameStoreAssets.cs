@@ -73,9 +73,8 @@ namespace DLC.Purchases
 
 		public int GetVersion()
 		{
-			// Returns the literal 22, the same as the Version constant. Soomla reads this number
-			// to know the store assets have changed.
-			return 22;
+			// Soomla reads this number to know the store assets have changed.
+			return Version;
 		}
 
 		public static int GetMoneyBalance()
@@ -98,17 +97,17 @@ namespace DLC.Purchases
 			// Built once and then cached, so the ItemPackCoins getters throw until this has run.
 			if (currencyPacks == null)
 			{
-				string[] array = new string[6] { "com.coins.400", "com.coins.2500", "com.coins.6000", "com.coins.12500", "com.coins.32500", "com.coins.70000" };
+				string[] productIds = new string[6] { "com.coins.400", "com.coins.2500", "com.coins.6000", "com.coins.12500", "com.coins.32500", "com.coins.70000" };
 				// Has 7 sizes for 6 packs, and only the first six are used. Pack i gets size name
 				// i, price i and coin count i: the 0.99 pack is "S Pack" with 400 coins.
-				string[] array2 = new string[7] { "S", "XS", "M", "L", "XL", "XXL", "XXL" };
-				double[] array3 = new double[6] { 0.99, 4.99, 9.99, 19.99, 49.99, 99.99 };
-				int[] array4 = new int[6] { 400, 2500, 6000, 12500, 32500, 70000 };
+				string[] sizeNames = new string[7] { "S", "XS", "M", "L", "XL", "XXL", "XXL" };
+				double[] prices = new double[6] { 0.99, 4.99, 9.99, 19.99, 49.99, 99.99 };
+				int[] coinAmounts = new int[6] { 400, 2500, 6000, 12500, 32500, 70000 };
 				List<VirtualCurrencyPack> list = new List<VirtualCurrencyPack>();
 				int i = 0;
-				for (int num = array.Length; i < num; i++)
+				for (int count = productIds.Length; i < count; i++)
 				{
-					list.Add(new VirtualCurrencyPack(array2[i] + " Pack", "This is a " + array4[i] + "-coins pack", array4[i] + "-coins_pack", array4[i], "gold_coin", new PurchaseWithMarket(array[i], array3[i])));
+					list.Add(new VirtualCurrencyPack(sizeNames[i] + " Pack", "This is a " + coinAmounts[i] + "-coins pack", coinAmounts[i] + "-coins_pack", coinAmounts[i], "gold_coin", new PurchaseWithMarket(productIds[i], prices[i])));
 				}
 				currencyPacks = list.ToArray();
 				return currencyPacks;

@@ -13,15 +13,15 @@ namespace DLC.Purchases {
         public static System.Action<string> OnPurchasedCancel;
 
         public StoreEventHandler() {
-            StoreEvents.OnMarketPurchase +=  new System.Action<PurchasableVirtualItem, string, Dictionary<string, string>>(onMarketPurchase);
-            StoreEvents.OnMarketRefund +=  new System.Action<PurchasableVirtualItem> (onMarketRefund);
-            StoreEvents.OnMarketPurchaseCancelled +=  new System.Action<PurchasableVirtualItem>(onMarketPurchaseCancelled);
-            StoreEvents.OnItemPurchased +=  new System.Action<PurchasableVirtualItem, string>(onItemPurchased);
-            StoreEvents.OnCurrencyBalanceChanged +=  new System.Action<VirtualCurrency, int, int>(onCurrencyBalanceChanged);
-            StoreEvents.OnSoomlaStoreInitialized +=  new StoreEvents.Action(onSoomlaStoreInitialized);
-            StoreEvents.OnRestoreTransactionsFinished +=  new System.Action<bool>(onRestoreTransactionsFinished);
-            StoreEvents.OnUnexpectedStoreError += new System.Action<int> (onUnexpectedStoreError);
-            StoreEvents.OnMarketItemsRefreshFinished +=  new System.Action<List<MarketItem>> (onMarketItemsRefreshFinished);
+            StoreEvents.OnMarketPurchase +=  onMarketPurchase;
+            StoreEvents.OnMarketRefund +=  onMarketRefund;
+            StoreEvents.OnMarketPurchaseCancelled +=  onMarketPurchaseCancelled;
+            StoreEvents.OnItemPurchased +=  onItemPurchased;
+            StoreEvents.OnCurrencyBalanceChanged +=  onCurrencyBalanceChanged;
+            StoreEvents.OnSoomlaStoreInitialized +=  onSoomlaStoreInitialized;
+            StoreEvents.OnRestoreTransactionsFinished +=  onRestoreTransactionsFinished;
+            StoreEvents.OnUnexpectedStoreError += onUnexpectedStoreError;
+            StoreEvents.OnMarketItemsRefreshFinished +=  onMarketItemsRefreshFinished;
 
         }
 

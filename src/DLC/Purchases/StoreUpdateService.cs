@@ -19,15 +19,15 @@ namespace DLC.Purchases {
             List<VirtualItem> items = new List<VirtualItem>();
             foreach (TradingItem it in Content.Instance.TradingItems.Values)
             {
-                SingleUseVG tmp = null;
+                SingleUseVG item = null;
                 if (it.IsValid) {
-                    tmp = new SingleUseVG(it.Name, it.Description, it.ItemID, new PurchaseWithVirtualItem("gold_coin", it.Cost));
+                    item = new SingleUseVG(it.Name, it.Description, it.ItemID, new PurchaseWithVirtualItem("gold_coin", it.Cost));
                     try {
-                        VirtualGood gd = StoreInfo.GetItemByItemId(it.ProductID) as VirtualGood;
-                        if (gd != null && gd.Name != tmp.Name)
-                            items.Add(tmp);
+                        VirtualGood existing = StoreInfo.GetItemByItemId(it.ProductID) as VirtualGood;
+                        if (existing != null && existing.Name != item.Name)
+                            items.Add(item);
                     } catch {
-                        items.Add(tmp);
+                        items.Add(item);
                     }
                 }
             }
